@@ -1,0 +1,16 @@
+using Belderix.Tool;
+using UnityEngine;
+
+namespace Belderix.Enum
+{
+    /// <summary>
+    /// Empty component with no fields or methods.
+    /// </summary>
+    public class GameVariable : MonoBehaviour
+    {
+
+
+
+
+    }
+}

@@ -1,0 +1,95 @@
+using Belderix.Bomb;
+using Belderix.Mission;
+using Belderix.Missions;
+using UnityEngine;
+
+namespace Belderix.Inventory
+{
+    public class CollisionDetector : MonoBehaviour
+    {
+        PickUpItem pickUpScript;
+        KeySystem keySytem;
+        BombPlantingPoint bombPoint;
+        PlantedBombBehaviour enemyBomb;
+        HostageRescue rescueControl;
+
+        void OnTriggerEnter(Collider col)
+        {       
+            if (col.gameObject != null)
+            {
+                CollisionAction(col.gameObject, true);
+            }
+        }
+
+        void OnTriggerExit(Collider col)
+        {
+            if (col.gameObject != null)
+            {
+                CollisionAction(col.gameObject, false);
+            }
+        }
+
+        void CollisionAction(GameObject actionObject, bool action)
+        {
+            print("trigger"+ actionObject.layer);
+            switch (actionObject.layer)
+            {
+                case 11://item bomb key
+                    pickUpScript = action ? actionObject.GetComponent<PickUpItem>() : pickUpScript;
+                    if (pickUpScript)
+                    {
+                        pickUpScript.PickUpItemUI(action);
+                        return;
+                    }
+                    bombPoint = action ? actionObject.GetComponent<BombPlantingPoint>() : bombPoint;
+                    if (bombPoint)
+                    {
+                        BombPlantingController.Instance.ShowBomb(bombPoint, action);
+                        return;
+                    }
+
+                    enemyBomb = action ? actionObject.GetComponent<PlantedBombBehaviour>() : enemyBomb;
+                    if (enemyBomb && !enemyBomb.isDefuse)
+                    {
+                        BombPlantingController.Instance.ShowDefueBomb(enemyBomb, action);
+                        return;
+                    }
+
+                    keySytem = action ? actionObject.GetComponent<KeySystem>() : keySytem;
+                    if (keySytem)
+                    {
+                        keySytem.ShowButton(action);
+                        return;
+                    }
+                    break;
+                case 4://trigger area
+
+                    TriggerAction trigger = action ? actionObject.GetComponent<TriggerAction>() : null;
+                    if (trigger)
+                    {
+                        StartCoroutine(trigger.Apply(0.5f));
+                    }
+                    break;
+                case 20://Rescue
+                    rescueControl = action ? actionObject.GetComponent<HostageRescue>() : rescueControl;
+                    if (rescueControl)
+                    {
+                        rescueControl.Rescue();
+                        return;
+                    }                  
+                    break;
+                case 2: //vehicle
+                    MissionRescueVehicle missionVehicle = action ? actionObject.GetComponentInParent<MissionRescueVehicle>() : null;
+                    if(missionVehicle)
+                    {
+                        missionVehicle.MissionComplete();
+                        return;
+                    }
+                    break;
+                default:
+                    print("Default");
+                    break;
+            }
+        }
+    }
+}

@@ -1,0 +1,143 @@
+using Belderix.Enum;
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Belderix.Inventory
+{
+    /// <summary>
+    /// Pops up a one-time reward for the current unlocked mission and marks it claimed in
+    /// PlayerPrefs.
+    /// </summary>
+    public class MissionClaimInventory : MonoBehaviour
+    {
+
+        [Serializable]
+        public class ClaimInventory
+        {
+            public InventoryType type;
+            [SerializeField]
+            string name = "ivClaim";
+
+            public int missionNo = 1;
+
+            public bool Claimed
+            {
+                get
+                {
+                    // The key is the type name followed by the mission number, e.g. "Grenade3".
+                    // Without a separator, mission 1 and 12 can collide with 11 and 2 for the same
+                    // type.
+                    return PlayerPrefs.GetInt(type.ToString() + missionNo.ToString(), 0) == 0 ? false : true;
+                }
+                set
+                {
+                    PlayerPrefs.SetInt(type.ToString() + missionNo.ToString(), value == true ? 1 : 0);
+                }
+            }
+        }
+
+        [SerializeField]
+        private List<ClaimInventory> claimInventories;
+        private ClaimInventory currentInventory;
+        private Details currentDetail;
+
+        //this is only for detail//
+        [Header(".....Detail...")]
+        [SerializeField]
+        private Text name;
+        [SerializeField]
+        private Text detail;
+        [SerializeField]
+        private Text price;
+        [SerializeField]
+        private Text amountTitle;
+        [SerializeField]
+        private Text amount;
+        [SerializeField]
+        private Image icon;
+
+        [Header("...Upgrade....")]
+        [SerializeField]
+        private CanvasRenderer upgradeGroup;
+        [SerializeField]
+        private InventoryUpgrade upgradePrefab;
+
+        public void CheckClaimInventory()
+        {
+            int missionNo = Generic.Instance.gameData.UnlockedMission;
+
+            // Shows only the first unclaimed entry that matches this mission, then returns; any
+            // other match waits for a later call.
+            foreach (var item in claimInventories)
+            {
+                if (item.missionNo.Equals(missionNo) && !item.Claimed)
+                {
+                    currentInventory = item;
+                    gameObject.SetActive(true);
+                    ShowItem();
+                    return;
+
+                }
+            }
+        }
+
+        private void ShowItem()
+        {
+            if (currentInventory != null)
+            {
+                // If no detail exists for the type, nothing is shown, but the panel has already
+                // been made active.
+                currentDetail = Generic.Instance.ivDetail.getCurrentDetail(currentInventory.type);
+                if (currentDetail != null)
+                {
+                    ShowText();
+                    ShowUpgradeItem();
+                }
+            }
+        }
+
+        private void ShowText()
+        {
+            name.text = currentDetail.name;
+            detail.text = currentDetail.weaponShortDetails;
+            price.text = currentDetail.priceInCash.ToString();
+            amountTitle.text = currentDetail.amountTitle;
+            amount.text = currentDetail.pickAmount.ToString("00");
+            icon.sprite = currentDetail.ivSprite;
+            SoundController.Instance.PlaySound(SoundController.SoundType.PopUp);
+        }
+
+        private void ShowUpgradeItem()
+        {
+            if (currentDetail.IsUpgrade)
+            {
+                InventoryUpgrade tempUpgrade;
+                // Adds one row per upgrade on every show. Earlier rows in upgradeGroup aren't
+                // removed here.
+                foreach (Details.Upgrade item in currentDetail.upgradeList)
+                {
+                    tempUpgrade = Instantiate(upgradePrefab, upgradeGroup.transform);
+                    if (tempUpgrade)
+                    {
+                        tempUpgrade.gameObject.SetActive(true);
+                        tempUpgrade.transform.localScale = Vector3.one;
+                        tempUpgrade.SetItem(item);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Assumes ShowItem found both an inventory and a detail; otherwise currentDetail or
+        /// currentInventory may be null.
+        /// </summary>
+        public void OnClaimButton()
+        {
+            currentDetail.purchased = true;
+            currentInventory.Claimed = true;
+            gameObject.SetActive(false);
+        }
+    }
+}

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+[AddComponentMenu("UI/Effects/Gradient")]
+public class  Gradient : BaseMeshEffect
+{
+    public Color topColor = Color.white;
+    public Color bottomColor = Color.black;
+
+
+    public override void ModifyMesh(VertexHelper helper)
+    {
+        if (!IsActive() || helper.currentVertCount == 0)
+        {
+            return;
+        }
+
+        List<UIVertex> vertexs = new List<UIVertex>();
+        helper.GetUIVertexStream(vertexs);
+
+        float bottomY = vertexs[0].position.y;
+        float topY = vertexs[0].position.y;
+
+        for(int i = 1; i < vertexs.Count; i ++)
+        {
+            float y = vertexs[i].position.y;
+            if(y > topY)
+            {
+                topY = y;
+            }
+            else if(y < bottomY)
+            {
+                bottomY = y;
+            }
+        }
+
+        float uiElementHeight = topY - bottomY;
+
+        UIVertex vertex = new UIVertex();
+        for(int i = 0; i < helper.currentVertCount; i ++)
+        {
+            helper.PopulateUIVertex(ref vertex, i);
+            vertex.color = Color32.Lerp(bottomColor, topColor, (vertex.position.y - bottomY) / uiElementHeight);
+            helper.SetUIVertex(vertex, i);
+        }
+    }
+}

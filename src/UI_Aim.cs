@@ -1,0 +1,54 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using VacuumShaders.CurvedWorld;
+
+public class UI_Aim : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
+	public CameraRig cameraRig;
+    PointerEventData myData;
+
+	public static bool canMouseLook = false;
+
+    public static float xDelta;
+    public static float yDelta;
+
+    public Vector2 deltaOfPointer = Vector2.zero;
+
+    private void Awake()
+    {
+        cameraRig = FindObjectOfType<CameraRig>();
+		canMouseLook = false;
+        xDelta = 0;
+        yDelta = 0;
+    }
+
+	public void OnDrag(PointerEventData Data)
+	{
+        myData = Data;
+	}
+    public void OnBeginDrag(PointerEventData Data)
+    {
+        canMouseLook = true;
+        myData = Data;
+    }
+    public void OnEndDrag(PointerEventData Data)
+    {
+        myData = Data;
+        canMouseLook = false;
+    }
+
+    void Update()
+    {
+        if (myData!=null)
+        {
+            deltaOfPointer = myData.delta;
+            setMouseData(deltaOfPointer);
+        }
+        
+    }
+
+    internal void setMouseData(Vector2 deltaOfPointer)
+    {
+        xDelta = deltaOfPointer.x / 10;
+        yDelta = -deltaOfPointer.y / 10;
+    }
+}
