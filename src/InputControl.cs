@@ -95,7 +95,7 @@ public class InputControl : MonoBehaviour
 			{
 				isUpdating = true;
 				GameController.Instance.inputControl.ControlsPaused();
-				 Inventory.InstantPurchase.Instance.Show(InventoryType.Drinks, 0f);
+				 Belderix.Inventory.InstantPurchase.Instance.Show(InventoryType.Drinks, 0f);
 				// Clamped to zero after the pause so refilling starts from an empty bar.
 				current = 0f;
 			}
@@ -115,7 +115,7 @@ public class InputControl : MonoBehaviour
 	[SerializeField][Header("......Health Pack.....")]
 	Button HealthPackButton;
 	Text healthPackCount;
-	Inventory.Details HealthPackDetail;
+	Belderix.Inventory.Details HealthPackDetail;
 
 	private GamePlayUI UI => GameController.Instance.gameplayUI;
 	[SerializeField, Range(1,50)] float speedMultiply =2;

@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityStandardAssets.Characters.ThirdPerson;
-using UnityStandardAssets.ImageEffects;
-using VacuumShaders.CurvedWorld;
-using FIMSpace;
 using UnityEngine.UI;
 
 public class PlayerNetworkControl : Photon.MonoBehaviour

@@ -1,5 +1,4 @@
 using UnityEngine;
-using FIMSpace;
 
 public class Restocker : MonoBehaviour {
 

@@ -11,13 +11,13 @@ public class ThrowGrenade : MonoBehaviour {
     float range = 20;
     Text countText;
     WeaponControl weaponController;
-   private Inventory.Details detail;
+   private Belderix.Inventory.Details detail;
 
 
  
     void Start()
     {
-        detail = Generic.Instance.ivDetail.getCurrentDetail(Enum.InventoryType.Grenade);
+        detail = Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.Grenade);
         weaponController = GetComponentInParent<WeaponControl>();
         throwButton.onClick.RemoveAllListeners();
         throwButton.onClick.AddListener(() => { weaponController.OnGrenadeButton(); });

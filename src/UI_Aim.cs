@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using VacuumShaders.CurvedWorld;
 
 public class UI_Aim : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
 	public CameraRig cameraRig;

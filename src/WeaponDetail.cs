@@ -7,7 +7,7 @@ using Belderix;
 /// </summary>
 public class WeaponDetail : MonoBehaviour
 {
-    public Enum.InventoryType ivType;
+    public Belderix.Enum.InventoryType ivType;
     public Transform PlaceHipTransform,PlaceAimRHSTransform,PlaceAimLHSTransform,PlaceBlindFireTransform, PlaceBlindFireLHSTransform,ReloadHandTransform;
     [Tooltip("If Is pistol checked then pass its reference")]
     public Transform PlaceCoverTransform;
@@ -65,13 +65,13 @@ public class WeaponDetail : MonoBehaviour
 
     void SetDetail()
     {
-        Inventory.Details detail = Generic.Instance.ivDetail.getCurrentDetail(ivType);
+        Belderix.Inventory.Details detail = Generic.Instance.ivDetail.getCurrentDetail(ivType);
         if (detail!=null)
         {
-            weaponInfo.Totalammo = (int) detail.getUpgardeValue(Enum.InventoryUpgradeType.ClipSize);
-            weaponInfo.fireRate = Mathf.Clamp( 1- (detail.getUpgardeValue(Enum.InventoryUpgradeType.FireRate) / 100),0,1);
-            weaponInfo.Damage = detail.getUpgardeValue(Enum.InventoryUpgradeType.Damage);
-            weaponInfo.range = detail.getUpgardeValue(Enum.InventoryUpgradeType.Range);
+            weaponInfo.Totalammo = (int) detail.getUpgardeValue(Belderix.Enum.InventoryUpgradeType.ClipSize);
+            weaponInfo.fireRate = Mathf.Clamp( 1- (detail.getUpgardeValue(Belderix.Enum.InventoryUpgradeType.FireRate) / 100),0,1);
+            weaponInfo.Damage = detail.getUpgardeValue(Belderix.Enum.InventoryUpgradeType.Damage);
+            weaponInfo.range = detail.getUpgardeValue(Belderix.Enum.InventoryUpgradeType.Range);
             weaponInfo.AmmoLeft = weaponInfo.Totalammo;
         }
         else

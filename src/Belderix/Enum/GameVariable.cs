@@ -1,4 +1,3 @@
-using Belderix.Tool;
 using UnityEngine;
 
 namespace Belderix.Enum

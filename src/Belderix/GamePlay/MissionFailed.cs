@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using UI;
 using UnityEngine.Events;
 
 namespace Belderix.GamePlay

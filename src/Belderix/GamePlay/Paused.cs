@@ -2,7 +2,6 @@ using Belderix;
 using Belderix.Missions;
 using UnityEngine;
 using UnityEngine.UI;
-using UI;
 using UnityEngine.Events;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 using Belderix.Enum;
 
-using Belderix.Utility;
 
 using UnityEngine;
 using UnityEngine.UI;
