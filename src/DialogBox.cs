@@ -232,13 +232,13 @@ public class DialogBox : MonoBehaviour
         {
             if (_productID == "unlock_all")
             {
-                // Cash is set to 100000, not added to the current amount.
+                // Cash's setter adds, so this grants 100000 on top of the current amount.
                 Generic.Instance.Cash = 100000;
                 foreach (Details detail in Generic.Instance.ivDetail.ivList)
                 {
-                    // Only entries in the item group are marked purchased and granted to the
+                    // Only entries in the weapon group are marked purchased and granted to the
                     // inventory.
-                    if (detail.uiGroup == Group.item)
+                    if (detail.uiGroup == Belderix.Enum.InventoryGroup.Weapon)
                     {
                         detail.Purchased();
                         if (InventorySystem.Instance)

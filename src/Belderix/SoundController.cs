@@ -118,7 +118,6 @@ namespace Belderix {
 
 		public void AddAudioSource(AudioSource audio) {
 			audio.volume = soundVolume;
-			audio.pitch = soundVolume;
 			soundsList.Add(audio);
 		}
 
@@ -128,7 +127,6 @@ namespace Belderix {
 				// down from being skipped.
 				if (soundsList[i]) {
 					soundsList[i].volume = soundVolume;
-					soundsList[i].pitch = soundVolume;
 				} else {
 					soundsList.RemoveAt(i);
 					i--;

@@ -55,7 +55,7 @@ namespace UnityEngine
     public static class Application
     {
         public static string productName { get; internal set; } = "Game";
-        public static string identifier { get; internal set; } = "com.belderix.game";
+        public static string identifier { get; internal set; } = "com.example.game";
 
         /// <summary>GAME_DATA_PATH when set, else a folder under the user's local data.</summary>
         public static string persistentDataPath

@@ -71,7 +71,7 @@ namespace Belderix.GamePlay
             DeActive();
             // The slider only writes to the game data. The camera rig receives the stored
             // sensitivity here, on resume.
-            GameController.Instance.mainCamera.GetComponent<Belderix.GamePlay.CameraRig>().SetSensitiviy(menuManager.SensitivityValue);
+            GameController.Instance.mainCamera.GetComponent<CameraRig>().SetSensitiviy(menuManager.SensitivityValue);
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Player);
         }
         public void OnReplayButtonClick()
@@ -129,7 +129,7 @@ namespace Belderix.GamePlay
         {
             soundImage.sprite = menuManager.getSoundIcon(menuManager.IsSoundOn);
             soundImage.SetNativeSize();
-            AudioListener.pause = menuManager.IsSoundOn;
+            AudioListener.pause = !menuManager.IsSoundOn;
             AudioListener.volume = menuManager.SoundVolume;
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
         }

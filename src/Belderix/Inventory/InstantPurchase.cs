@@ -236,7 +236,7 @@ namespace Belderix.Inventory
         private void AdsManager_Instance_OnRewardedVideoCallBack(RewardVideoResults _result, RewardType _rewardType, int _valueOfReward)
         {
             AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
-            if (_result.Equals(RewardVideoResults.Completed) && _rewardType.Equals(RewardType.InventoryItem))
+            if (_result.Equals(RewardVideoResults.Success) && _rewardType.Equals(RewardType.InventoryItem))
             {
                 ivItemDetail.picked = true;
                 InventorySystem.Instance.OnInventoryItemPick(ivItemDetail.type, ivItemDetail.pickAmount);

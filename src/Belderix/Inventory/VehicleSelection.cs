@@ -236,7 +236,7 @@ namespace Belderix.Inventory
         {
             AdsManager.Instance.OnRewardedVideoCallBack -= AdsManager_Instance_OnRewardedVideoCallBack;
 
-            if (_result == RewardVideoResults.Succedded && _rewardType == RewardType.InventoryItem)
+            if (_result == RewardVideoResults.Success && _rewardType == RewardType.InventoryItem)
             {
                 // Subtracts one from the remaining views; see the watchVideo setter. The analytics
                 // call after it logs the new remaining count.

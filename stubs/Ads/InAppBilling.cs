@@ -1,0 +1,38 @@
+// Stands in for the app store's in-app billing service that AdsManager sells its products through.
+// No store is reached: every purchase answers unpaid, at once, through the callback. A test may set
+// another answer with SetAnswer; it holds only until the world is reset (Host.Reset), so the next
+// test starts unpaid again.
+using System;
+using UnityEngine;
+
+public static class InAppBilling
+{
+    static bool paid;
+    /// <summary>Lives as long as the world the test's answer was set in.</summary>
+    static GameObject answerWorld;
+
+    /// <summary>Test hook: whether purchases answer paid from now on (until the world is reset).</summary>
+    public static void SetAnswer(bool isPaid)
+    {
+        paid = isPaid;
+        if (!answerWorld)
+        {
+            answerWorld = new GameObject("~InAppBillingAnswer");
+            UnityEngine.Object.DontDestroyOnLoad(answerWorld);
+        }
+    }
+
+    /// <summary>Buys the product; onResult gets (paid, sku).</summary>
+    public static void Purchase(string sku, Action<bool, string> onResult)
+    {
+        bool result = answerWorld && paid;
+        Debug.Log("InAppBilling: purchase " + sku + (result ? " paid" : " unpaid"));
+        onResult(result, sku);
+    }
+
+    /// <summary>The store's price text for the product; empty, as no store catalogue is loaded.</summary>
+    public static string GetLocalizedPrice(string sku)
+    {
+        return string.Empty;
+    }
+}
