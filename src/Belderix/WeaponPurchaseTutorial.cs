@@ -34,12 +34,12 @@ namespace Belderix {
 
 		void StartTutorial() {
 			// Runs only while unfinished and when the unlocked mission is this one. It grants the
-			// weapon by marking it purchased and saving its SKU, then shows the masks.
+			// weapon by marking it purchased and saving it under its type, then shows the masks.
 			if (!IsCompleted && Generic.Instance.gameData.UnlockedMission == mission) {
 				Details details = Generic.Instance.ivDetail.getCurrentDetail(tutorialUI.type);
 				if (details!=null) {
 					details.purchased = true;
-					PlayerPrefs.SetInt(details.inappSKU, 1);
+					PlayerPrefs.SetInt(details.type.ToString(), 1);
 				}
 				foreach (GameObject obj in tutorialUI.masks) {
 					if (obj) {

@@ -115,6 +115,11 @@ namespace Belderix.Inventory
                         detail.amount = PlayerPrefs.GetInt(amount_type, (detail.uiGroup == InventoryGroup.Weapon) ? 0 : (int)detail.amount);
                     }
                     detail.picked = (detail.amount > 0 || detail.purchased) ? true : false;
+                    // Each upgrade takes back its stored level and the value that goes with it.
+                    foreach (Details.Upgrade upgrade in detail.upgradeList)
+                    {
+                        upgrade.SetValue(detail.type);
+                    }
                 }
             }
         }

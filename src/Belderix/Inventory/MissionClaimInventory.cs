@@ -136,6 +136,7 @@ namespace Belderix.Inventory
         public void OnClaimButton()
         {
             currentDetail.purchased = true;
+            PlayerPrefs.SetInt(currentDetail.type.ToString(), 1);
             currentInventory.Claimed = true;
             gameObject.SetActive(false);
         }

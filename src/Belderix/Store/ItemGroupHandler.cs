@@ -184,7 +184,7 @@ namespace Belderix.Store
                 currentItem.myDetail.picked = true;
                 currentItem.myDetail.amount += currentItem.myDetail.pickAmount;
                 amounText.text = currentItem.myDetail.amount.ToString("00");
-                Generic.Instance.Cash -= currentItem.myDetail.priceInCash;
+                Generic.Instance.Cash = -currentItem.myDetail.priceInCash;
                 MainMenuController.Instance.updateDollarsText();
                 MainMenuController.Instance.showSpendCurrencyParticles();
                 InventoryStore.Instance.UpdateCash();
@@ -204,7 +204,7 @@ namespace Belderix.Store
             {
                 print("purchase Gun");
                  OnPurchaseAction();
-                Generic.Instance.Cash -= currentItem.myDetail.priceInCash;
+                Generic.Instance.Cash = -currentItem.myDetail.priceInCash;
                 MainMenuController.Instance.updateDollarsText();
                 MainMenuController.Instance.showSpendCurrencyParticles();
                 InventoryStore.Instance.UpdateCash();
