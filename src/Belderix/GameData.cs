@@ -56,6 +56,8 @@ namespace Belderix
             {
                 if(stats.type == _dataType)
                 {
+                    // Reloads the stored total first, so each run adds to it instead of replacing it.
+                    stats.SetValue();
                     stats.AddValue(addValue);
                     return;
                 }

@@ -55,6 +55,7 @@ namespace Belderix.Achievements
                     obj.gameObject.transform.localScale = Vector3.one;
                     obj.gameObject.SetActive(true);
                 }
+                AchievementsManager.Instance.ShowStartDetail(this);
             }
         }
 

@@ -254,8 +254,8 @@ namespace Belderix.Inventory
             if (lootData != 1)
             {
                 loots.IsAvailable = true;
-                // If lootData reaches the day count, the code falls back to the first day.
-                currentDay = loots.days[lootData >= loots.days.Count ? 0 : lootData];
+                // If CurrentIndex reaches the day count, the code falls back to the first day.
+                currentDay = loots.days[loots.CurrentIndex >= loots.days.Count ? 0 : loots.CurrentIndex];
             }
 
             for (int i = 0; i < loots.days.Count; i++)
