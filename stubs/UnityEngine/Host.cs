@@ -1,4 +1,4 @@
-// Engine stand-in, host part: what Unity the program does and has no public API for. Runs frames,
+// Engine stand-in, host part: what the Unity program itself does and has no public API for. Runs frames,
 // resets the world for a test, loads the data assets from src/Data, builds a component with its
 // serialized references filled the way a scene would, and prints the active Texts ("the screen").
 using System;
@@ -26,6 +26,12 @@ namespace UnityEngine
         /// <summary>Every line written by Debug.Log and friends (and Application.OpenURL) since the last Reset.</summary>
         public static IReadOnlyList<string> Log { get { lock (Debug.Lines) return Debug.Lines.ToArray(); } }
 
+        /// <summary>The clips an AudioSource has played (Play and PlayOneShot), oldest first.</summary>
+        public static IReadOnlyList<AudioClip> Played(AudioSource source) => source.played.ToArray();
+
+        /// <summary>Rays hit the colliders' boxes while set (Physics.Raycast); off after Reset: rays hit nothing.</summary>
+        public static bool Raycasts { get { return Physics.castRays; } set { Physics.castRays = value; } }
+
         public static void Frame(float dt = FrameTime) => World.Frame(dt);
 
         public static void Run(float seconds, float dt = FrameTime)
@@ -48,6 +54,7 @@ namespace UnityEngine
         public static void Reset()
         {
             World.Clear();
+            Physics.castRays = false;
             assets.Clear();
             prefabs.Clear();
             SceneManager.Reset();
@@ -96,6 +103,17 @@ namespace UnityEngine
             return c;
         }
 
+        /// <summary>Adds the component to an existing object (one holding several scripts, as a scene's
+        /// player does), its serialized references filled as Build fills them; Awake and OnEnable run
+        /// if the object is active (build on an inactive object, then SetActive(true), to wake all in order).</summary>
+        public static T Add<T>(GameObject go, params string[] prefabFields) where T : Component
+        {
+            var c = (T)Fill(go, typeof(T), new List<Component>(), prefabFields);
+            go.FinishClone();
+            if (go.activeInHierarchy) foreach (var added in go.components.ToArray()) World.Wake(added);
+            return c;
+        }
+
         /// <summary>A prefab asset: a built object that is never active in the scene, only instantiated.</summary>
         public static T Prefab<T>(string name = null) where T : Component
         {
@@ -112,12 +130,21 @@ namespace UnityEngine
 
         static Component Fill(GameObject go, Type type, List<Component> path, string[] prefabFields)
         {
-            if (typeof(Graphic).IsAssignableFrom(type) || typeof(Selectable).IsAssignableFrom(type) || type == typeof(RectTransform))
+            if (typeof(Graphic).IsAssignableFrom(type) || typeof(Selectable).IsAssignableFrom(type) || type == typeof(RectTransform)
+                || type.GetCustomAttributes<RequireComponent>(true).Any(r => typeof(Graphic).IsAssignableFrom(r.m_Type0)))
                 go.ReplaceTransform(new RectTransform());
             foreach (var req in type.GetCustomAttributes<RequireComponent>(true))
                 if (go.GetComponent(req.m_Type0) == null && !typeof(Transform).IsAssignableFrom(req.m_Type0)) go.AttachRaw((Component)Activator.CreateInstance(req.m_Type0, true));
             var c = typeof(Transform).IsAssignableFrom(type) ? go.transform : (Component)Activator.CreateInstance(type, true);
             if (!(c is Transform)) go.AttachRaw(c);
+            if (c is Button)
+            {
+                // A button made in the editor has its label as a child Text.
+                var label = new GameObject("Text", true);
+                label.ReplaceTransform(new RectTransform());
+                label.AttachRaw(new Text());
+                label.transform.SetParent(go.transform, false);
+            }
             if (path.Count < 4)
             {
                 path.Add(c);

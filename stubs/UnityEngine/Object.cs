@@ -78,6 +78,7 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
         public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
+        public static T[] FindObjectsOfType<T>() where T : Object => (T[])FindObjectsOfType(typeof(T));
 
         /// <summary>Active, loaded objects of the type (components on active objects), as Unity finds them.</summary>
         public static Object[] FindObjectsOfType(Type type)
@@ -90,7 +91,10 @@ namespace UnityEngine
                 foreach (var c in go.components)
                     if (c && type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) found.Add(c);
             }
-            return found.ToArray();
+            // As in Unity, the array is of the asked type, so `as Light[]` works.
+            var result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
         }
 
         internal virtual void OnDestroyed() { }

@@ -1,6 +1,7 @@
 // Engine stand-in: the plain parts. Animator keeps its parameters and plays nothing; AudioSource
 // keeps clip, volume and what it played; no rendering and no physics simulation: Physics answers
-// raycasts with no hit and OverlapSphere with the colliders whose objects lie within the radius.
+// raycasts with no hit (unless the host switches on Host.Raycasts) and OverlapSphere with the
+// colliders whose objects lie within the radius.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -224,10 +225,43 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) { hitInfo = default; return false; }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) { hitInfo = default; return false; }
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Cast(ray, out hitInfo, Mathf.Infinity, ~4);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Cast(ray, out hitInfo, maxDistance, ~4);
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Cast(ray, out hitInfo, maxDistance, layerMask);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Cast(new Ray(origin, direction), out hitInfo, maxDistance, ~4);
+
+        /// <summary>Off unless the host sets Host.Raycasts: then a ray hits the nearest enabled collider
+        /// box (Collider.bounds) of the mask within maxDistance; as in Unity, not one it starts inside.</summary>
+        internal static bool castRays;
+
+        static bool Cast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
+            hitInfo = default;
+            if (!castRays) return false;
+            float best = maxDistance;
+            float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
+            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                float[] lo = { b.center.x - b.extents.x, b.center.y - b.extents.y, b.center.z - b.extents.z };
+                float[] hi = { b.center.x + b.extents.x, b.center.y + b.extents.y, b.center.z + b.extents.z };
+                float near = 0f, far = best;
+                bool inside = true;
+                for (int a = 0; a < 3; a++)
+                {
+                    inside &= o[a] > lo[a] && o[a] < hi[a];
+                    if (d[a] == 0f) { if (o[a] < lo[a] || o[a] > hi[a]) near = float.PositiveInfinity; continue; }
+                    float t1 = (lo[a] - o[a]) / d[a], t2 = (hi[a] - o[a]) / d[a];
+                    near = Math.Max(near, Math.Min(t1, t2));
+                    far = Math.Min(far, Math.Max(t1, t2));
+                }
+                if (inside || near > far) continue;
+                best = near;
+                hitInfo = new RaycastHit { collider = c, point = ray.GetPoint(near) };
+            }
+            return hitInfo.collider != null;
+        }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, ~0);
 

@@ -24,9 +24,6 @@ namespace Game.Tests
         {
             if (consentAnswered) PlayerPrefs.SetInt("Consent", 1);
             var ads = Host.Build<AdsManager>();
-            var box = Host.FindPrefab("dialogBoxPrefab").GetComponent<DialogBox>();
-            foreach (var button in new[] { box.positiveButton, box.negativeButton })
-                new GameObject(button.name + "Label").AddComponent<Text>().transform.SetParent(button.transform, false);
             Host.Frame();
             return ads;
         }
@@ -142,14 +139,14 @@ namespace Game.Tests
             var box = PopUp("InApp");
             Assert.Same(ads.CanvasObj.transform, box.transform.parent);
             Assert.Equal("headingText: Congratulation" + Environment.NewLine + "instructionText: You successfuly purachased gangster"
-                + Environment.NewLine + "positiveButtonLabel: OK", Host.Screen());
+                + Environment.NewLine + "Text: OK", Host.Screen());
 
             box.positiveButton.onClick.Invoke();
             Host.Frame();
             Assert.Equal("", Host.Screen());
 
             ads.ShowPopUp("Ask", "Question", "Yes", "No", "Sure?", null);
-            Assert.Contains("negativeButtonLabel: No", Host.Screen());
+            Assert.Contains("Text: No", Host.Screen());
         }
 
         [Fact]
