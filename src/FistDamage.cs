@@ -39,7 +39,7 @@ public class FistDamage : MonoBehaviour {
                     if (other.GetComponent<Hitmark>().HealthScript.alive)
                     {
                         
-                        other.GetComponent<Hitmark>().HealthScript.Takedamage(damage);
+                        other.GetComponent<Hitmark>().HealthScript.Takedamage(damage + other.GetComponent<Hitmark>().DamageMultiplier);
                         other.GetComponent<Hitmark>().HealthScript.TakedamageReact();
                     }
 

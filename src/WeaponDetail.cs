@@ -60,7 +60,7 @@ public class WeaponDetail : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        
+        if (weaponInfo != null) SetDetail();
     }
 
     void SetDetail()
