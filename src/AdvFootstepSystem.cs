@@ -189,9 +189,9 @@ public class AdvFootstepSystem : MonoBehaviour
 					break;
 				}
 			}
-			// With maxStrideSpeed 2, 5, 9: speed 4 gives index 0, speed 7 gives 1, and speed 1 or
-			// 12 both give 2.
-			strideIndex = i - 1;
+			// With maxStrideSpeed 2, 5, 9: speed 1 gives index 0, speed 4 gives 1, speed 7 gives 2,
+			// and speed 12, above every band, the last one, 2.
+			strideIndex = i < mapStrideToTextureGroups.Length ? i : (curVelocity <= mapStrideToTextureGroups [0].maxStrideSpeed ? 0 : i - 1);
 		}
 
 		if (curVelocity > minVelocity) 
