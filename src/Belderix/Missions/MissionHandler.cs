@@ -222,6 +222,10 @@ namespace Belderix.Missions
                         Detail = "defuse enemy bomb befor it blast "
                     };
                     GameController.Instance.gameBox.Show(parameters);
+                    // The defuse (TimerEvent Stop) moves the wave on; the enemy bomb arms itself
+                    // when it is enabled.
+                    GamePlayUI.TimerEvent += GamePlayUI_TimerEvent;
+                    waves[currentWave].enemyPrefab.gameObject.SetActive(true);
                     break;
                 case WaveType.Hostage:
                     UI.ShowMessage("Hostage", " Rescue civilian before time out..", true);
