@@ -130,7 +130,12 @@ public class WeaponControl : MonoBehaviour
 		if (!Physics.Raycast(new Ray(Mcamera.transform.position, Mcamera.transform.forward), out rayHit, info.range, hitLayers)) return;
 		Collider hit = rayHit.collider;
 
-		if (hit.GetComponent<Hitmark>())
+		// A battle bot learns from the damage's empty enemy that the player made the kill.
+		if (hit.GetComponent<Belderix.BattleRoyal.AI>())
+		{
+			hit.GetComponent<Belderix.BattleRoyal.AI>().TakeDamage(new CharacterDB.Damage { value = info.Damage, weapon = CurrentWeapon.ivType });
+		}
+		else if (hit.GetComponent<Hitmark>())
 		{
 			hit.GetComponent<Hitmark>().HealthScript.Takedamage(info.Damage + hit.GetComponent<Hitmark>().DamageMultiplier);
 		}
