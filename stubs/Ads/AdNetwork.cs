@@ -16,26 +16,23 @@ public static class AdNetwork
         NotReady
     }
 
-    static VideoResult answer;
-    /// <summary>Lives as long as the world the test's answer was set in.</summary>
-    static GameObject answerWorld;
+    static VideoResult answer = VideoResult.NotReady;
+
+    static AdNetwork()
+    {
+        Host.Resetting += () => answer = VideoResult.NotReady;
+    }
 
     /// <summary>Test hook: how rewarded videos end from now on (until the world is reset).</summary>
     public static void SetRewardedVideoAnswer(VideoResult result)
     {
         answer = result;
-        if (!answerWorld)
-        {
-            answerWorld = new GameObject("~AdNetworkAnswer");
-            UnityEngine.Object.DontDestroyOnLoad(answerWorld);
-        }
     }
 
     public static void ShowRewardedVideo(Action<VideoResult> onResult)
     {
-        VideoResult result = answerWorld ? answer : VideoResult.NotReady;
-        Debug.Log("AdNetwork: rewarded video " + result);
-        onResult(result);
+        Debug.Log("AdNetwork: rewarded video " + answer);
+        onResult(answer);
     }
 
     public static void ShowBanner(string position)

@@ -8,26 +8,23 @@ using UnityEngine;
 public static class InAppBilling
 {
     static bool paid;
-    /// <summary>Lives as long as the world the test's answer was set in.</summary>
-    static GameObject answerWorld;
+
+    static InAppBilling()
+    {
+        Host.Resetting += () => paid = false;
+    }
 
     /// <summary>Test hook: whether purchases answer paid from now on (until the world is reset).</summary>
     public static void SetAnswer(bool isPaid)
     {
         paid = isPaid;
-        if (!answerWorld)
-        {
-            answerWorld = new GameObject("~InAppBillingAnswer");
-            UnityEngine.Object.DontDestroyOnLoad(answerWorld);
-        }
     }
 
     /// <summary>Buys the product; onResult gets (paid, sku).</summary>
     public static void Purchase(string sku, Action<bool, string> onResult)
     {
-        bool result = answerWorld && paid;
-        Debug.Log("InAppBilling: purchase " + sku + (result ? " paid" : " unpaid"));
-        onResult(result, sku);
+        Debug.Log("InAppBilling: purchase " + sku + (paid ? " paid" : " unpaid"));
+        onResult(paid, sku);
     }
 
     /// <summary>The store's price text for the product; empty, as no store catalogue is loaded.</summary>

@@ -12,7 +12,6 @@ namespace UnityStandardAssets.CrossPlatformInput
     {
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
-        static GameObject run;   // an object of the current program run; gone once the world is reset
 
         class VirtualButton
         {
@@ -20,17 +19,14 @@ namespace UnityStandardAssets.CrossPlatformInput
             public int lastPressedFrame = -5;
         }
 
-        public static float GetAxis(string name)
+        static CrossPlatformInputManager()
         {
-            Begin();
-            return axes.TryGetValue(name, out var value) ? value : 0f;
+            Host.Resetting += () => { axes.Clear(); buttons.Clear(); };
         }
 
-        public static void SetAxis(string name, float value)
-        {
-            Begin();
-            axes[name] = value;
-        }
+        public static float GetAxis(string name) => axes.TryGetValue(name, out var value) ? value : 0f;
+
+        public static void SetAxis(string name, float value) => axes[name] = value;
 
         public static bool GetButton(string name) => Button(name).pressed;
 
@@ -48,18 +44,8 @@ namespace UnityStandardAssets.CrossPlatformInput
 
         static VirtualButton Button(string name)
         {
-            Begin();
             if (!buttons.TryGetValue(name, out var button)) buttons[name] = button = new VirtualButton();
             return button;
-        }
-
-        static void Begin()
-        {
-            if (run) return;
-            axes.Clear();
-            buttons.Clear();
-            run = new GameObject("CrossPlatformInputManager");
-            Object.DontDestroyOnLoad(run);
         }
     }
 }

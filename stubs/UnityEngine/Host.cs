@@ -50,6 +50,9 @@ namespace UnityEngine
             return condition();
         }
 
+        /// <summary>Raised by Reset: the outside packages' stand-ins drop what they held for the old run.</summary>
+        public static event Action Resetting;
+
         /// <summary>A new program run: no objects, no assets, time at zero, PlayerPrefs read again from their file.</summary>
         public static void Reset()
         {
@@ -63,6 +66,7 @@ namespace UnityEngine
             Input.Keys.Clear();
             Input.Axes.Clear();
             lock (Debug.Lines) Debug.Lines.Clear();
+            Resetting?.Invoke();
         }
 
         /// <summary>Quits the program as Unity does: the loaded assets get OnDisable.</summary>
