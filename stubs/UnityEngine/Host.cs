@@ -119,11 +119,14 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab asset: a built object that is never active in the scene, only instantiated.</summary>
-        public static T Prefab<T>(string name = null) where T : Component
+        public static T Prefab<T>(string name = null) where T : Component =>
+            (T)BuildPrefab(name ?? typeof(T).Name, typeof(T), new List<Component>(), new string[0]);
+
+        static Component BuildPrefab(string name, Type type, List<Component> path, string[] prefabFields)
         {
-            var go = new GameObject(name ?? typeof(T).Name, true);
+            var go = new GameObject(name, true);
             go.isPrefab = true;
-            var c = (T)Fill(go, typeof(T), new List<Component>(), new string[0]);
+            var c = Fill(go, type, path, prefabFields);
             go.pending = false;
             prefabs.Add(go);
             return c;
@@ -195,12 +198,15 @@ namespace UnityEngine
                 var ancestor = path.FirstOrDefault(p => made.IsInstanceOfType(p) && !(p is Transform));
                 if (ancestor != null) return t == typeof(GameObject) ? (object)ancestor.gameObject : ancestor;
             }
-            var child = new GameObject(f.Name, true);
-            child.isPrefab = prefab;
-            var c = Fill(child, made, path, prefabFields);
-            if (prefab) { child.pending = false; prefabs.Add(child); }
-            else child.transform.SetParent(owner.transform, false);
-            return t == typeof(GameObject) ? (object)child : c;
+            Component c;
+            if (prefab) c = BuildPrefab(f.Name, made, path, prefabFields);
+            else
+            {
+                var child = new GameObject(f.Name, true);
+                c = Fill(child, made, path, prefabFields);
+                child.transform.SetParent(owner.transform, false);
+            }
+            return t == typeof(GameObject) ? (object)c.gameObject : c;
         }
 
         /// <summary>The screen: every active Text of the scene, one "name: text" line each, in hierarchy order.</summary>
