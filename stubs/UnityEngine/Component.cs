@@ -62,7 +62,6 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => World.StopCoroutines(this, c => c.routine == routine);
-        public void StopCoroutine(Coroutine routine) => World.StopCoroutines(this, c => c == routine);
         public void StopCoroutine(string methodName) => World.StopCoroutines(this, c => c.methodName == methodName);
         public void StopAllCoroutines() => World.StopCoroutines(this, c => true);
 
@@ -70,7 +69,6 @@ namespace UnityEngine
         public void InvokeRepeating(string methodName, float time, float repeatRate) => World.Invoke(this, methodName, time, repeatRate);
         public void CancelInvoke() => World.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => World.CancelInvoke(this, methodName);
-        public bool IsInvoking(string methodName) => World.IsInvoking(this, methodName);
     }
 
     public enum Space { World, Self }
@@ -126,7 +124,6 @@ namespace UnityEngine
             World.Refresh(gameObject);
         }
 
-        public int GetSiblingIndex() => parentField != null ? parentField.Children.IndexOf(this) : World.RootIndex(gameObject);
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 

@@ -12,7 +12,6 @@ namespace UnityEngine
     {
         static float scale = 1f;
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float timeSinceLevelLoad { get; private set; }
         public static int frameCount => World.frame;
@@ -25,14 +24,13 @@ namespace UnityEngine
 
         internal static void Advance(float dt)
         {
-            unscaledDeltaTime = dt;
             deltaTime = dt * scale;
             time += deltaTime;
             timeSinceLevelLoad += deltaTime;
         }
 
         internal static void LevelLoaded() => timeSinceLevelLoad = 0f;
-        internal static void Reset() { scale = 1f; deltaTime = unscaledDeltaTime = time = timeSinceLevelLoad = 0f; }
+        internal static void Reset() { scale = 1f; deltaTime = time = timeSinceLevelLoad = 0f; }
     }
 
     public static class Debug
@@ -124,7 +122,6 @@ namespace UnityEngine
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => TryGet(key, 's', out var v) ? v : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
         public static void DeleteAll() { Values.Clear(); Save(); }
 
         /// <summary>Drops what is held in memory, so the next read comes from the file (a new program run).</summary>

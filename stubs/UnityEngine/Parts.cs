@@ -86,7 +86,6 @@ namespace UnityEngine
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
         public bool mute { get; set; }
-        public bool loop { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = clip != null; if (clip != null) played.Add(clip); }
         public void Stop() => isPlaying = false;

@@ -62,8 +62,6 @@ namespace UnityEngine
             if (isRoot && !go.destroyed) roots.Add(go);
         }
 
-        public static int RootIndex(GameObject go) => roots.IndexOf(go);
-
         public static void SetRootIndex(GameObject go, int index)
         {
             roots.Remove(go);
@@ -157,8 +155,6 @@ namespace UnityEngine
 
         public static void CancelInvoke(MonoBehaviour owner, string method) =>
             invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method));
-
-        public static bool IsInvoking(MonoBehaviour owner, string method) => invokes.Any(i => ReferenceEquals(i.owner, owner) && i.method == method);
 
         static void RunInvokes()
         {
