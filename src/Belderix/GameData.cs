@@ -114,6 +114,8 @@ namespace Belderix
                     detail.unlockedMission++;
                     // Saved to PlayerPrefs so SetUnlockedMission can restore it at the next start.
                     PlayerPrefs.SetInt("UnlockedMission", detail.unlockedMission);
+                    // The level buttons count the cleared levels, one less than the unlocked one.
+                    PlayerPrefs.SetInt("LevelsCleared", detail.unlockedMission - 1);
                 }
             }
         }

@@ -443,11 +443,19 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void LevelButtons_ShowLockedNextAndCompleted_FromLevelsCleared_NextSelectsItsNumber()
+        public void LevelButtons_AfterAWin_ShowItCompleted_SelectTheNext_WhichIsPlayed_ReplayUnlocksNothing()
         {
-            PlayerPrefs.SetInt("LevelsCleared", 2);
+            for (int run = 0; run < 2; run++) // mission 1 won, then won again
+            {
+                Host.Build<Generic>();
+                Host.Build<AdsManager>();
+                Host.Build<GameController>().OnMissionCompleted();
+                Restart();
+            }
+            Menu(0);
+            var selection = Host.Build<MissionSelection>();
             Globals.currentLevelNumber = 1;
-            var buttons = Enumerable.Range(1, 4).Select(n =>
+            var buttons = Enumerable.Range(1, 3).Select(n =>
             {
                 var prefab = Host.Prefab<LevelBtnController>();
                 prefab.gameObject.AddComponent<Image>();
@@ -457,17 +465,18 @@ namespace Game.Tests
                 return Object.Instantiate(prefab);
             }).ToArray();
 
-            Assert.True(buttons[0].completed.activeSelf && buttons[1].completed.activeSelf);
+            Assert.True(buttons[0].completed.activeSelf);
             Assert.False(buttons[0].selectedCircle.activeSelf);
-            Assert.True(buttons[2].selectedCircle.activeSelf);
-            Assert.False(buttons[2].completed.activeSelf);
-            Assert.Equal(3, Globals.currentLevelNumber);
-            Assert.True(buttons[2].GetComponent<Button>().interactable);
-            Assert.False(buttons[3].GetComponent<Button>().interactable);
-
-            var image = buttons[2].GetComponent<Image>();
+            Assert.True(buttons[1].selectedCircle.activeSelf);
+            Assert.False(buttons[1].completed.activeSelf);
+            Assert.True(buttons[1].GetComponent<Button>().interactable);
+            Assert.False(buttons[2].GetComponent<Button>().interactable);
+            var image = buttons[1].GetComponent<Image>();
             Assert.True(Host.RunUntil(() => image.color.a == 0.3f, 1f));
             Assert.True(Host.RunUntil(() => image.color.a == 1f, 1f));
+
+            selection.LoadGamePlay();
+            Assert.Equal(2, Generic.Instance.gameData.SelectedMission.No);
         }
 
         [Fact]
