@@ -139,6 +139,15 @@ public class MainMenuController : MonoBehaviour
         ShowScreen(mainMenuScreen);
     }
 
+    /// <summary>
+    /// Starts a battle royale: the Gameplay scene then runs the battle instead of a mission.
+    /// </summary>
+    public void OnBattleRoyalButtonClick()
+    {
+        Generic.Instance.gameData.gameType = Belderix.Enum.GameType.BattleRoyal;
+        AdsManager.Instance.LoadScene("Gameplay");
+    }
+
     public void OnDailyBonusButtonClick()
     {
         dailyBonusScreen.SetActive(true);

@@ -29,6 +29,7 @@ namespace Belderix
                     Generic.Instance.gameData.SelectedMission = mission;
                 }
             }
+            Generic.Instance.gameData.gameType = Belderix.Enum.GameType.Mission;
             // Starting the weapon tutorial's mission completes the tutorial.
             if (MainMenuController.Instance.weaponTutorial)
             {

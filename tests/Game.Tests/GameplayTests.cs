@@ -591,15 +591,13 @@ namespace Game.Tests
         static CharacterDB.Damage Shot(float value, InventoryType weapon, AI from = null) =>
             new CharacterDB.Damage { value = value, weapon = weapon, enemy = from, info = from ? F<CharacterDB.Info>(from, "info") : null };
 
-        [Fact]
-        public void Battle_BotsOwnNames_KillFeedWeaponIcon_Counts_LastKillWins()
+        // The battle's parts: the player, two start slots, one backup location, three pooled bots.
+        static Transform BattleSlots(GameController gc)
         {
-            var gc = Scene(GameType.BattleRoyal);
-            var input = Player();
+            Player();
             Point("view", Vector3.zero).transform.SetParent(gc.mainCamera.transform);
             var db = Host.Build<CharacterDB>();
             F<List<Sprite>>(db, "flags").AddRange(new[] { Art("flag1"), Art("flag2") });
-            var icon = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AK47).ivSprite = Art("ak47");
             var battle = F<BattleMission>(gc, "battleMission");
             var slots = F<GameObject>(battle, "enemy").transform;
             Point("slot1", new Vector3(10, 0, 0)).transform.SetParent(slots);
@@ -611,6 +609,38 @@ namespace Game.Tests
                 F<AIWeapon>(bot, "weapon").ivType = InventoryType.AK47;
                 bot.transform.SetParent(F<GameObject>(battle, "backupEnemies").transform);
             }
+            return slots;
+        }
+
+        [Fact]
+        public void BattleButton_LoadsGameplayAsABattle_ALevelAfterItIsAMission()
+        {
+            Host.Build<Generic>();
+            Host.Build<AdsManager>();
+            Host.Build<MainMenuController>().OnBattleRoyalButtonClick();
+            Host.Frame();
+            Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
+            var gc = Scene(Data.gameType); // the type the menu set
+            var slots = BattleSlots(gc);
+            gc.StartGame();
+            Host.Frame();
+            Assert.Equal("3", Text(UI, "aliveText"));
+            Assert.Equal(2, slots.GetComponentsInChildren<AI>().Length);
+            Assert.EndsWith(" joined", Text(UI, "joinedText"));
+
+            Host.LoadScene("MainMenu");
+            Host.Build<MainMenuController>();
+            Host.Build<MissionSelection>().LoadGamePlay();
+            Host.Frame();
+            Assert.True(Scene(Data.gameType).IsMissionMode);
+        }
+
+        [Fact]
+        public void Battle_BotsOwnNames_KillFeedWeaponIcon_Counts_LastKillWins()
+        {
+            var gc = Scene(GameType.BattleRoyal);
+            var slots = BattleSlots(gc);
+            var icon = Generic.Instance.ivDetail.getCurrentDetail(InventoryType.AK47).ivSprite = Art("ak47");
             gc.StartGame();
             Host.Frame();
             Assert.Equal("3", Text(UI, "aliveText"));
@@ -640,7 +670,7 @@ namespace Game.Tests
             bots[0].TakeDamage(Shot(1000, InventoryType.AK47));
             Assert.Equal("0", Text(UI, "aliveText"));
             Assert.True(Shown(UI, "gameEndUI"));
-            Assert.False(input.AssignInput);
+            Assert.False(gc.inputControl.AssignInput);
             Assert.Contains("Analytics: battle royal Win", Host.Log);
         }
 
