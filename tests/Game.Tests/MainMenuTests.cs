@@ -100,9 +100,10 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Upgrade_WithCash_RaisesLevelAndValue_TakesPrice_SurvivesRestart_AndArmsTheWeapon()
+        public void Upgrade_WithCash_RaisesLevelAndValue_TakesPrice_CashShown_SurvivesRestart_AndArmsTheWeapon()
         {
-            var menu = Menu(150);
+            var menu = Menu(300);
+            var store = Host.Build<InventoryStore>();
             var row = Host.Build<InventoryUpgrade>();
             row.upgradeButton.gameObject.AddComponent<Image>();
             var clip = Item(InventoryType.Pistol).upgradeList[0];
@@ -111,22 +112,27 @@ namespace Game.Tests
             row.upgradeButton.onClick.Invoke();
             Assert.True(menu.gameBox.gameObject.activeSelf);
             Tap(menu.gameBox, "positiveButton");
-            Assert.Equal(50, Generic.Instance.Cash);
+            Assert.Equal(200, Generic.Instance.Cash);
             Assert.Equal(1, clip.Index);
-            Assert.Equal(14f, clip.Value);
             Assert.Equal("14", Text(row, "_ValueText"));
+            Assert.Equal("200", Text(menu, "dollarsText"));
+            Assert.Equal("200", Text(store, "cashText"));
             Assert.False(menu.gameBox.gameObject.activeSelf);
+            row.upgradeButton.onClick.Invoke();
+            Tap(menu.gameBox, "positiveButton");
+            Assert.Equal("18", Text(row, "_ValueText"));
+            Assert.Equal("0", Text(menu, "dollarsText"));
 
             Restart();
             Host.Build<Generic>();
             clip = Item(InventoryType.Pistol).upgradeList[0];
-            Assert.Equal(1, clip.Index);
-            Assert.Equal(14f, clip.Value);
+            Assert.Equal(2, clip.Index);
+            Assert.Equal(18f, clip.Value);
             var weapon = Host.Build<WeaponDetail>();
             weapon.ivType = InventoryType.Pistol;
             var info = Host.Add<WeaponInfo>(weapon.gameObject);
             Host.Frame();
-            Assert.Equal(14, info.Totalammo);
+            Assert.Equal(18, info.Totalammo);
             Assert.Equal(Item(InventoryType.Pistol).getUpgardeValue(InventoryUpgradeType.Damage), info.Damage);
         }
 

@@ -181,6 +181,7 @@ namespace Game.Tests
 
             days[0].button.onClick.Invoke();
             Assert.Equal(100, Generic.Instance.Cash);
+            Assert.Equal("100", F<Text>(menu, "dollarsText").text);
             Assert.True(days[0].unlocked.activeSelf);
             Assert.False(popup.activeSelf);
             Assert.Equal(1, PlayerPrefs.GetInt("CurrentGiftCollected"));

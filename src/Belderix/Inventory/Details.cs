@@ -115,10 +115,15 @@ namespace Belderix.Inventory
                         detail.amount = PlayerPrefs.GetInt(amount_type, (detail.uiGroup == InventoryGroup.Weapon) ? 0 : (int)detail.amount);
                     }
                     detail.picked = (detail.amount > 0 || detail.purchased) ? true : false;
-                    // Each upgrade takes back its stored level and the value that goes with it.
+                    // Each upgrade climbs back to its stored level one level at a time, as Next
+                    // reached it, so its value comes back as it was bought.
                     foreach (Details.Upgrade upgrade in detail.upgradeList)
                     {
-                        upgrade.SetValue(detail.type);
+                        int level = PlayerPrefs.GetInt(detail.type.ToString() + upgrade.type.ToString(), 0);
+                        while (upgrade.Index < level)
+                        {
+                            upgrade.Next(detail.type);
+                        }
                     }
                 }
             }
