@@ -440,9 +440,9 @@ public class InputControl : MonoBehaviour
 			   {
 				   if (GetComponent<PhotonView>().isMine)
 				   {
-					   // Networked switches pass -1 as a relative step through a buffered RPC so
+					   // Networked switches pass the weapon's index through a buffered RPC so
 					   // clients joining later replay the weapon change.
-					   GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, -1);
+					   GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, 0);
 				   }
 
 
@@ -480,7 +480,7 @@ public class InputControl : MonoBehaviour
 						{
 							if (GetComponent<PhotonView>().isMine)
 							{
-								GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, -1);
+								GetComponent<PhotonView>().RPC("SwitchWeapon", PhotonTargets.AllBuffered, 0);
 							}
 
 
@@ -545,8 +545,8 @@ public class InputControl : MonoBehaviour
         // Weapon switching is blocked while aiming or while the BZWep animator value is non-zero.
         if (!aim && anim.GetFloat("BZWep")==0)
 		{
-			int plus = 1;
-			int minus = -1;
+			int plus = Weap_Script.WeaponIndex + 1;
+			int minus = Weap_Script.WeaponIndex - 1;
 
 			if (GetComponent<PhotonView>()==null)
 			{

@@ -410,7 +410,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void TheOfflineNetworkPlayerKeepsItsControlsAndSyncsAStream()
+        public void TheOfflineNetworkPlayerKeepsItsControls_SyncsAStream_SwitchesWeaponsAsOffline()
         {
             var player = Player();
             var p = player.gameObject;
@@ -430,6 +430,28 @@ namespace Game.Tests
             serialize.Invoke(copy, new object[] { new PhotonStream(false, send.ToArray()), new PhotonMessageInfo(copy.GetComponent<PhotonView>()) });
             Assert.Equal(1, F<int>(copy, "slot"));
             Assert.True(F<bool>(copy, "SycAllowFire"));
+            Object.Destroy(copy.gameObject);
+
+            // Over the RPC, switching lands where the offline path does.
+            var weapons = Weapons(player);
+            F<List<WeaponDetail>>(weapons, "weapons").Add(Host.Add<WeaponDetail>(Child(p.transform, "AK47", Vector3.zero)));
+            var seen = new List<int>();
+            for (int i = 0; i < 3; i++)
+            {
+                Press("NextWeapon");
+                seen.Add(weapons.WeaponIndex);
+            }
+            Assert.Equal(new[] { 2, 0, 1 }, seen);
+            var axes = (Dictionary<string, float>)typeof(Input).GetField("Axes", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            axes["Mouse ScrollWheel"] = -1;
+            Host.Frame();
+            axes.Clear();
+            Assert.Equal(0, weapons.WeaponIndex);
+            Press("NextWeapon");
+            CrossPlatformInputManager.SetButtonDown("Melee");
+            Host.Frame();
+            CrossPlatformInputManager.SetButtonUp("Melee");
+            Assert.Equal(0, weapons.WeaponIndex);
         }
 
         [Fact]
