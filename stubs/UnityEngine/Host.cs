@@ -15,7 +15,7 @@ namespace UnityEngine
     public static class Host
     {
         public const float FrameTime = 1f / 30f;
-        static readonly Dictionary<Type, ScriptableObject> assets = new Dictionary<Type, ScriptableObject>();
+        static readonly Dictionary<string, ScriptableObject> assets = new Dictionary<string, ScriptableObject>();
         static readonly List<GameObject> prefabs = new List<GameObject>();
 
         /// <summary>Where the data assets are read from (the Data folder beside the program).</summary>
@@ -80,15 +80,21 @@ namespace UnityEngine
         /// <summary>The data asset of the type, read from Data/TypeName.json the first time (fields first, then OnEnable).</summary>
         public static T Asset<T>() where T : ScriptableObject => (T)Asset(typeof(T));
 
-        public static ScriptableObject Asset(Type type)
+        public static ScriptableObject Asset(Type type) => Asset(type, type.Name, type.Name);
+
+        /// <summary>One of several data assets of the type, by its asset name: Data/TypeName/name.json,
+        /// for a scene's field to be given the named one as the editor gives it.</summary>
+        public static T Asset<T>(string name) where T : ScriptableObject => (T)Asset(typeof(T), name, Path.Combine(typeof(T).Name, name));
+
+        static ScriptableObject Asset(Type type, string name, string path)
         {
-            if (assets.TryGetValue(type, out var found)) return found;
-            var file = Path.Combine(DataFolder, type.Name + ".json");
+            if (assets.TryGetValue(path, out var found)) return found;
+            var file = Path.Combine(DataFolder, path + ".json");
             if (!File.Exists(file)) return null;
             var asset = (ScriptableObject)Activator.CreateInstance(type, true);
-            asset.name = type.Name;
+            asset.name = name;
             JsonUtility.FromJsonOverwrite(File.ReadAllText(file), asset);
-            assets[type] = asset;
+            assets[path] = asset;
             Messages.Call(asset, "OnEnable");
             return asset;
         }

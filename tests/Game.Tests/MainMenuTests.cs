@@ -216,6 +216,7 @@ namespace Game.Tests
             Generic.Instance.gameData.playerType = PlayerType.Gangster;
             var soldier = Host.Build<Character>();
             var props = F<CharacterProps>(soldier, "props");
+            props.asset = Host.Asset<CharacterAsset>("Soldier"); // each character is given its own asset
             props.asset.detail.itemPrefab = Host.Prefab<CharacterItem>();
             var armor = new GameObject("armor");
             armor.SetActive(false);
@@ -226,9 +227,8 @@ namespace Game.Tests
             F<List<Material>>(soldier, "materialList").AddRange(new[] { new Material { color = Color.red }, new Material { color = Color.blue } });
 
             var gangster = Host.Build<Character>();
-            var locked = ScriptableObject.CreateInstance<CharacterAsset>();
-            locked.detail = new Character.Detail { playerType = PlayerType.Gangster, name = "Gangster", price = 2.99f, sku = "player_gangster", health = 60, inventories = new List<Character.Detail.UI_Inventory>(), selectedInventory = new List<InventoryType>() };
-            F<CharacterProps>(gangster, "props").asset = locked;
+            var locked = F<CharacterProps>(gangster, "props").asset = Host.Asset<CharacterAsset>("Gangster");
+            locked.detail.itemPrefab = props.asset.detail.itemPrefab;
 
             var selection = Host.Build<CharacterSelection>();
             F<List<Character>>(selection, "characters").AddRange(new[] { soldier, gangster });
