@@ -190,7 +190,9 @@ namespace UnityEngine
                     art.name = f.Name;
                     f.SetValue(target, art);
                 }
-                else if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) f.SetValue(target, Reference(f, t, owner, path, prefabFields));
+                // The editor cannot set a hidden field, so a scene holds no reference there.
+                else if ((t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t)) && f.GetCustomAttribute<HideInInspector>() == null)
+                    f.SetValue(target, Reference(f, t, owner, path, prefabFields));
             }
         }
 

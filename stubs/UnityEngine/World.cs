@@ -129,7 +129,8 @@ namespace UnityEngine
             Time.Advance(dt);
             foreach (var mb in Running().Where(m => !m.started).ToArray())
             {
-                if (!mb || mb.started) continue;
+                // One hidden or disabled by an earlier Start this frame waits until it is shown again.
+                if (!mb || mb.started || !mb.enabled || !mb.gameObject.activeInHierarchy) continue;
                 mb.started = true;
                 Messages.Call(mb, "Start");
             }

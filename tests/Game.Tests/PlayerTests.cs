@@ -359,6 +359,7 @@ namespace Game.Tests
             Host.Build<InventorySystem>();
             Host.Frame();
             Press("NextWeapon");
+            Host.Frame(); // the weapon shown starts before its first Update
             var info = Weapons(player).CurrentWeapon.weaponInfo;
             InventorySystem.Instance.OnInventoryItemUse(InventoryType.Pistol, 30);
             Assert.Equal(42, info.AmmoLeft);
@@ -537,6 +538,7 @@ namespace Game.Tests
             var target = Enemy(new Vector3(0, 0, 10));
             target.transform.localScale = new Vector3(4, 20, 1);
             Press("NextWeapon");
+            Host.Frame(); // the weapon shown starts before its first Update
             var info = Weapons(player).CurrentWeapon.weaponInfo;
             Assert.Equal(0.7f, info.fireRate, 3);
 

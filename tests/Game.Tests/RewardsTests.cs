@@ -143,8 +143,6 @@ namespace Game.Tests
         {
             var manager = Host.Build<AchievementsManager>();
             Set(manager, "fileName", "achievements.json");
-            // The scene leaves ui empty: a screen sets it when it opens.
-            Object.DestroyImmediate(manager.ui.gameObject);
             Host.Frame();
             return manager;
         }
