@@ -44,6 +44,9 @@ static class Program
                 break;
             case "MainMenu":
                 new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+                Host.Build<SoundController>();
+                Host.Build<Belderix.Achievements.AchievementsManager>();
+                Host.Build<InstantPurchase>();
                 Host.Build<MainMenuController>();
                 Host.Build<XPs>();
                 break;
@@ -51,6 +54,9 @@ static class Program
                 Host.Build<SoundController>();
                 Host.Build<ScreenFader>();
                 Host.Build<GameController>();
+                Host.Build<GameTutorial>();
+                Host.Build<Belderix.Bomb.BombPlantingController>();
+                Host.Build<InstantPurchase>();
                 Host.Build<Belderix.Missions.StartCamera>();
                 break;
         }
