@@ -45,7 +45,8 @@ static class Program
             case "MainMenu":
                 new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
                 Host.Build<SoundController>();
-                Host.Build<Belderix.Achievements.AchievementsManager>();
+                // With the save file's name that the scene gives it.
+                JsonUtility.FromJsonOverwrite("{\"fileName\": \"achievements.json\"}", Host.Build<Belderix.Achievements.AchievementsManager>());
                 Host.Build<InstantPurchase>();
                 Host.Build<MainMenuController>();
                 Host.Build<XPs>();
