@@ -11,8 +11,7 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
-        readonly Dictionary<int, float> layerWeights = new Dictionary<int, float>();
-        readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float posWeight, float rotWeight)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
+        readonly Dictionary<AvatarIKGoal, (Vector3 pos, float posWeight)> ik = new Dictionary<AvatarIKGoal, (Vector3, float)>();
         readonly Dictionary<HumanBodyBones, Transform> bones = new Dictionary<HumanBodyBones, Transform>();
 
         public float speed { get; set; } = 1f;
@@ -24,27 +23,23 @@ namespace UnityEngine
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
         public float GetFloat(string name) => Get<float>(name);
         public void SetInteger(string name, int value) => parameters[name] = value;
-        public int GetInteger(string name) => Get<int>(name);
 
         /// <summary>A trigger is a bool that stays set until it is reset (nothing consumes it here).</summary>
         public void SetTrigger(string name) => parameters[name] = true;
         public void ResetTrigger(string name) => parameters[name] = false;
 
-        public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
-        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f;
+        public void SetLayerWeight(int layerIndex, float weight) { }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
         public bool IsInTransition(int layerIndex) => false;
         public void MatchTarget(Vector3 matchPosition, Quaternion matchRotation, AvatarTarget targetBodyPart, MatchTargetWeightMask weightMask, float startNormalizedTime, float targetNormalizedTime) { }
 
-        (Vector3 pos, Quaternion rot, float posWeight, float rotWeight) Ik(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v : (Vector3.zero, Quaternion.identity, 0f, 0f);
+        (Vector3 pos, float posWeight) Ik(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v : (Vector3.zero, 0f);
         public void SetIKPosition(AvatarIKGoal goal, Vector3 goalPosition) { var v = Ik(goal); v.pos = goalPosition; ik[goal] = v; }
-        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { var v = Ik(goal); v.rot = goalRotation; ik[goal] = v; }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion goalRotation) { }
         public void SetIKPositionWeight(AvatarIKGoal goal, float value) { var v = Ik(goal); v.posWeight = value; ik[goal] = v; }
-        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { var v = Ik(goal); v.rotWeight = value; ik[goal] = v; }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float value) { }
         public Vector3 GetIKPosition(AvatarIKGoal goal) => Ik(goal).pos;
-        public Quaternion GetIKRotation(AvatarIKGoal goal) => Ik(goal).rot;
         public float GetIKPositionWeight(AvatarIKGoal goal) => Ik(goal).posWeight;
-        public float GetIKRotationWeight(AvatarIKGoal goal) => Ik(goal).rotWeight;
         public void SetLookAtPosition(Vector3 lookAtPosition) { }
         public void SetLookAtWeight(float weight) { }
 
@@ -125,9 +120,7 @@ namespace UnityEngine
 
     public sealed class LineRenderer : Renderer
     {
-        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-        public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points.TryGetValue(index, out var p) ? p : Vector3.zero;
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public sealed class TextMesh : Component { public string text { get; set; } = ""; }

@@ -21,7 +21,6 @@ namespace UnityEngine
         public string url { get; }
         public bool isDone => download.IsCompleted;
         public override bool keepWaiting => !isDone;
-        public string error => download.IsFaulted ? download.Exception.GetBaseException().Message : download.IsCompleted ? null : "";
         public byte[] bytes => download.IsCompletedSuccessfully ? download.Result : new byte[0];
         public string text => Encoding.UTF8.GetString(bytes);
 

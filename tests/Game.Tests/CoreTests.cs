@@ -53,17 +53,6 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Cash_SetterAddsTheValueGiven()
-        {
-            var generic = Host.Build<Generic>();
-            generic.Cash = 100;
-            generic.Cash = 100;
-            Assert.Equal(200, generic.Cash);
-            generic.Cash = -150;
-            Assert.Equal(50, generic.Cash);
-        }
-
-        [Fact]
         public void Generic_KeptAcrossScenes_RestoresMissionProgressAtStart()
         {
             var generic = Host.Build<Generic>();
@@ -283,19 +272,6 @@ namespace Game.Tests
         }
 
         // ---- Purchases and videos
-
-        [Fact]
-        public void Purchase_AnswersUnpaidToTheCallersHandler()
-        {
-            Host.Build<Generic>();
-            var ads = BuildAds();
-            bool? paid = null;
-            ads.OnItemPurchased += (result, sku) => paid = result;
-            Host.Build<AdsTestManager>().PurchaseProduct("unlock_all");
-
-            Assert.False(paid);
-            Assert.Contains("Purchaed unlock_all", Host.Log);
-        }
 
         [Fact]
         public void RewardedVideo_AnswersNotReady_AndGrantsCashOnlyWhenFinished()

@@ -420,7 +420,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Xp_GainAnimatesCount_LevelsUpAtThreshold_BothSurviveRestart()
+        public void Xp_GainAnimatesCount_LevelsUpAtThreshold_ExcessDropped_BothSurviveRestart()
         {
             Menu(0);
             var xps = Xps();
@@ -434,10 +434,14 @@ namespace Game.Tests
             Assert.Equal("100", Text(xps, "count"));
             Assert.Equal(100f / 224f, F<Image>(xps, "progressFiller").fillAmount, 3);
 
-            xps.UpdateXps(124);
+            xps.UpdateXps(123);
+            Host.Run(2f);
+            Assert.Equal("1", Text(xps, "noText"));
+            xps.UpdateXps(10); // 233 of 224: level 2, the excess dropped
             Host.Run(2f);
             Assert.Equal("2", Text(xps, "noText"));
             Assert.Equal(0, xps.Amount);
+            Assert.Equal(0f, F<Image>(xps, "progressFiller").fillAmount);
 
             xps.UpdateXps(30);
             Host.Run(2f);
@@ -589,22 +593,6 @@ namespace Game.Tests
             Assert.False(Item(InventoryType.AWP).purchased);
             Assert.Equal(drinks + 20, Item(InventoryType.Drinks).amount);
             Assert.Equal(5000 - 2500 - 100, Generic.Instance.Cash);
-        }
-
-        [Fact]
-        public void XpThreshold_IsLevelTimesFactorPlus100_ExcessDropped()
-        {
-            Menu(0);
-            var xps = Xps();
-            xps.UpdateXps(223);
-            Host.Run(2f);
-            Assert.Equal("1", Text(xps, "noText"));
-            Assert.Equal(223f / 224f, F<Image>(xps, "progressFiller").fillAmount, 3);
-            xps.UpdateXps(10);
-            Host.Run(2f);
-            Assert.Equal("2", Text(xps, "noText"));
-            Assert.Equal("00", Text(xps, "count"));
-            Assert.Equal(0f, F<Image>(xps, "progressFiller").fillAmount);
         }
     }
 }

@@ -285,7 +285,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Achievements_KillCompletesWithPopupAndSave_NewStartLoads_ScreenCounts_CollectGrantsCash()
+        public void Achievements_KillCompletesWithPopupAndSave_NewStartLoads_ScreenCounts_CollectGrantsCash_StaysCollected()
         {
             Menu();
             var manager = Achievements();
@@ -319,6 +319,16 @@ namespace Game.Tests
             Assert.Contains("ratioText: 01 / 14", Host.Screen());
             Assert.False(F<GameObject>(F<AchievementsUI>(menu, "achievementsScreen"), "completedCounter").activeSelf);
             Assert.True(F<GameObject>(soldier, "collectedMark").activeSelf);
+
+            Restart();
+            menu = Menu();
+            Achievements();
+            Assert.True(Achievement(Belderix.Achievements.Type.EnemyKill).values.isRewadCollect);
+            soldier = Row(AchievementsScreen(menu), "Soldier");
+            Assert.False(F<Button>(soldier, "collectButton").interactable);
+            Assert.True(F<GameObject>(soldier, "collectedMark").activeSelf);
+            Assert.Contains("ratioText: 01 / 14", Host.Screen());
+            Assert.Equal(100, Generic.Instance.Cash);
         }
 
         [Fact]
@@ -432,27 +442,6 @@ namespace Game.Tests
             Assert.True(F<Button>(Row(rows, "Counter Sniper"), "collectButton").interactable);
             Assert.False(F<Button>(Row(rows, "Rocket Hunter"), "collectButton").interactable);
             Assert.Contains("completedCount: 01", Host.Screen());
-        }
-
-        [Fact]
-        public void Achievements_SaveLoadRoundTrip_CollectedRewardStaysCollectedAfterRestart()
-        {
-            var menu = Menu();
-            Achievements().UpdateAchievements(Belderix.Achievements.Type.Tutorial, 1);
-            F<Button>(Row(AchievementsScreen(menu), "Recruit"), "collectButton").onClick.Invoke();
-            Assert.Equal(50, Generic.Instance.Cash);
-
-            Restart();
-            menu = Menu();
-            Achievements();
-            var values = Achievement(Belderix.Achievements.Type.Tutorial).values;
-            Assert.Equal(1, values.current);
-            Assert.True(values.isRewadCollect);
-            var recruit = Row(AchievementsScreen(menu), "Recruit");
-            Assert.False(F<Button>(recruit, "collectButton").interactable);
-            Assert.True(F<GameObject>(recruit, "collectedMark").activeSelf);
-            Assert.Contains("ratioText: 01 / 14", Host.Screen());
-            Assert.Equal(50, Generic.Instance.Cash);
         }
     }
 }
