@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using Belderix;
 using Belderix.Controller;
 using Belderix.Enum;
@@ -15,9 +14,6 @@ namespace Game.Tests
     /// popups, purchases and videos (through the billing and ad stand-ins), Dialog and GameBox.</summary>
     public class CoreTests : GameTest
     {
-        static T Field<T>(object target, string name) =>
-            (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
-
         /// <summary>AdsManager as the scene holds it: its DialogBox prefab's buttons carry their label
         /// Texts. consentAnswered skips the first-run age popup.</summary>
         static AdsManager BuildAds(bool consentAnswered = true)
@@ -36,7 +32,7 @@ namespace Game.Tests
         }
 
         static int PurchaseHandlers(AdsManager ads) =>
-            Field<Delegate>(ads, "OnItemPurchased")?.GetInvocationList().Length ?? 0;
+            F<Delegate>(ads, "OnItemPurchased")?.GetInvocationList().Length ?? 0;
 
         // ---- Cash
 
@@ -75,8 +71,8 @@ namespace Game.Tests
             var click = new AudioClip { name = "click" };
             sound.audios.Add(new SoundController.Audios { type = SoundController.SoundType.MainMenu, clip = music });
             sound.audios.Add(new SoundController.Audios { type = SoundController.SoundType.Click, clip = click });
-            var musicSource = Field<AudioSource>(sound, "musicSource");
-            var soundSource = Field<AudioSource>(sound, "soundSource");
+            var musicSource = F<AudioSource>(sound, "musicSource");
+            var soundSource = F<AudioSource>(sound, "soundSource");
             Host.Frame();
             Assert.Equal(gameData.MusicVolume, musicSource.volume);
             Assert.Equal(gameData.SoundVolume, soundSource.volume);
@@ -255,11 +251,11 @@ namespace Game.Tests
                 gameBox.Show(new GameBox.Parameters { Title = "Damage", TopBar = "upgrade item", Detail = "upgrade it", Positive = "purchase", Negative = null });
                 Assert.True(gameBox.gameObject.activeSelf);
                 Assert.Equal(string.Join(Environment.NewLine, "titleText: Damage", "topBarText: upgrade item", "detailText: upgrade it", "positiveText: purchase"), Host.Screen());
-                Assert.False(Field<Button>(gameBox, "negativeButton").gameObject.activeSelf);
+                Assert.False(F<Button>(gameBox, "negativeButton").gameObject.activeSelf);
 
-                Field<Button>(gameBox, "positiveButton").onClick.Invoke();
-                Field<Button>(gameBox, "negativeButton").onClick.Invoke();
-                Field<Button>(gameBox, "exitButton").onClick.Invoke();
+                F<Button>(gameBox, "positiveButton").onClick.Invoke();
+                F<Button>(gameBox, "negativeButton").onClick.Invoke();
+                F<Button>(gameBox, "exitButton").onClick.Invoke();
                 Assert.Equal("positive negative exit", heard);
                 Assert.False(gameBox.gameObject.activeSelf);
             }
@@ -301,12 +297,12 @@ namespace Game.Tests
             var dying = Host.Build<GoingToDie>();
             Host.Frame();
 
-            Field<Button>(dying, "watchVideo").onClick.Invoke();
+            F<Button>(dying, "watchVideo").onClick.Invoke();
             Host.Run(1f);
             Assert.Contains("AdNetwork: rewarded video NotReady", Host.Log);
-            Assert.False(Field<bool>(dying, "IsWatchVideo"));
+            Assert.False(F<bool>(dying, "IsWatchVideo"));
             Assert.True(dying.gameObject.activeSelf);
-            Assert.Null(Field<Delegate>(AdsManager.Instance, "OnRewardedVideoCallBack"));
+            Assert.Null(F<Delegate>(AdsManager.Instance, "OnRewardedVideoCallBack"));
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 // The engine stand-in is one world per process: tests run one at a time.
@@ -20,6 +23,18 @@ namespace Game.Tests
             Host.Reset();
             PlayerPrefs.DeleteAll();
         }
+
+        /// <summary>A field of the object or of its base types, public or not: the references a scene fills.</summary>
+        protected static FieldInfo Field(object o, string name)
+        {
+            for (var t = o.GetType(); t != null; t = t.BaseType)
+                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f) return f;
+            throw new KeyNotFoundException(name);
+        }
+
+        protected static T F<T>(object o, string field) => (T)Field(o, field).GetValue(o);
+        protected static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
+        protected static string Text(object o, string field) => F<Text>(o, field).text;
 
         /// <summary>A restart of the program: the world is emptied, PlayerPrefs and files stay.</summary>
         protected static void Restart()

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Belderix;
 using Belderix.Achievements;
 using Belderix.BattleRoyal;
@@ -32,16 +31,6 @@ namespace Game.Tests
     {
         // ---- scene parts
 
-        static FieldInfo Field(object o, string name)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-                if (t.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) is FieldInfo f) return f;
-            throw new KeyNotFoundException(name);
-        }
-
-        static T F<T>(object o, string field) => (T)Field(o, field).GetValue(o);
-        static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
-        static string Text(object o, string field) => F<Text>(o, field).text;
         static bool Shown(object o, string field) => F<object>(o, field) is Component c ? c.gameObject.activeSelf : F<GameObject>(o, field).activeSelf;
         static GamePlayUI UI => GameController.Instance.gameplayUI;
         static MissionHandler Missions => GameController.Instance.missionHandler;

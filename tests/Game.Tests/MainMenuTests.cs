@@ -16,18 +16,7 @@ namespace Game.Tests
     {
         // ---- scene parts
 
-        static T F<T>(object o, string field)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new KeyNotFoundException(field);
-        }
-
         static void Tap(object o, string button) => F<Button>(o, button).onClick.Invoke();
-        static string Text(object o, string field) => F<Text>(o, field).text;
         static Details Item(InventoryType type) => Generic.Instance.ivDetail.getCurrentDetail(type);
 
         /// <summary>The menu scene's managers: game data, ads and billing, sound, the menu itself.</summary>

@@ -50,9 +50,6 @@ namespace Game.Tests
             if (copy != null) Directory.Delete(copy, true);
         }
 
-        static T Field<T>(object target, string name) =>
-            (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
-
         /// <summary>Runs frames (with real time passing for the downloads) until the condition holds.</summary>
         static void Pump(Func<bool> condition)
         {
@@ -77,10 +74,10 @@ namespace Game.Tests
             Assert.Contains("account: Sample Studio", Host.Screen());
             Assert.DoesNotContain("Sample City Runner", Host.Screen());
             int shown = Array.FindIndex(data.GameName, name => Host.Screen().Contains("title: " + name));
-            var stars = Field<Image>(loading, "stars");
+            var stars = F<Image>(loading, "stars");
             Assert.Equal(float.Parse(data.RattingNum[shown], System.Globalization.CultureInfo.InvariantCulture) / 5f, stars.fillAmount, 3);
 
-            Field<Button>(loading, "download").onClick.Invoke();
+            F<Button>(loading, "download").onClick.Invoke();
             Assert.Equal("OpenURL: " + data.PlayStoreLink[shown], Host.Log.Last());
         }
 
@@ -98,7 +95,7 @@ namespace Game.Tests
             Host.Run(1f);
 
             Assert.Equal("", Host.Screen());
-            Assert.Equal(1f, Field<Image>(loading, "stars").fillAmount);
+            Assert.Equal(1f, F<Image>(loading, "stars").fillAmount);
             Assert.True(loading.isActiveAndEnabled);
         }
     }

@@ -23,26 +23,6 @@ namespace Game.Tests
             Assert.Empty(thrown);
         }
 
-        static T F<T>(object o, string field)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new KeyNotFoundException(field);
-        }
-
-        static void Set(object o, string field, object value)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) { f.SetValue(o, value); return; }
-            }
-            throw new KeyNotFoundException(field);
-        }
-
         static GameObject Child(Transform parent, string name, Vector3 position, params System.Type[] types)
         {
             var go = new GameObject(name, types);

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Belderix;
 using Belderix.Achievements;
 using Belderix.Enum;
@@ -23,19 +22,6 @@ namespace Game.Tests
         public RewardsTests() => File.Delete(AchievementsFile);
 
         // ---- scene parts
-
-        static T F<T>(object o, string field)
-        {
-            for (var t = o.GetType(); t != null; t = t.BaseType)
-            {
-                var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (f != null) return (T)f.GetValue(o);
-            }
-            throw new KeyNotFoundException(field);
-        }
-
-        static void Set(object o, string field, object value) =>
-            o.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(o, value);
 
         static float Amount(InventoryType type) => Generic.Instance.ivDetail.getCurrentDetail(type).amount;
 
