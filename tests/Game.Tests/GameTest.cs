@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using Belderix;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -35,6 +36,23 @@ namespace Game.Tests
         protected static T F<T>(object o, string field) => (T)Field(o, field).GetValue(o);
         protected static void Set(object o, string field, object value) => Field(o, field).SetValue(o, value);
         protected static string Text(object o, string field) => F<Text>(o, field).text;
+
+        /// <summary>The menu scene's managers: game data, ads and billing, sound, the menu itself (the age question answered).</summary>
+        protected static MainMenuController Menu(int cash = 0)
+        {
+            PlayerPrefs.SetInt("Consent", 1);
+            Host.Build<Generic>();
+            Host.Build<AdsManager>();
+            Host.Build<SoundController>();
+            Generic.Instance.Cash = cash;
+            var menu = Host.Build<MainMenuController>();
+            // The achievements screen is saved hidden; its completed badge holds the count Text.
+            var achievements = F<Belderix.Achievements.AchievementsUI>(menu, "achievementsScreen");
+            achievements.gameObject.SetActive(false);
+            new GameObject("completedCount", typeof(Text)).transform.SetParent(F<GameObject>(achievements, "completedCounter").transform, false);
+            Host.Frame();
+            return menu;
+        }
 
         /// <summary>A restart of the program: the world is emptied, PlayerPrefs and files stay.</summary>
         protected static void Restart()

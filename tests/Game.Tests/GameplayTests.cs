@@ -604,9 +604,7 @@ namespace Game.Tests
         [Fact]
         public void BattleButton_LoadsGameplayAsABattle_ALevelAfterItIsAMission()
         {
-            Host.Build<Generic>();
-            Host.Build<AdsManager>();
-            Host.Build<MainMenuController>().OnBattleRoyalButtonClick();
+            Menu().OnBattleRoyalButtonClick();
             Host.Frame();
             Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
             var gc = Scene(Data.gameType); // the type the menu set

@@ -19,18 +19,6 @@ namespace Game.Tests
         static void Tap(object o, string button) => F<Button>(o, button).onClick.Invoke();
         static Details Item(InventoryType type) => Generic.Instance.ivDetail.getCurrentDetail(type);
 
-        /// <summary>The menu scene's managers: game data, ads and billing, sound, the menu itself.</summary>
-        static MainMenuController Menu(int cash)
-        {
-            Host.Build<Generic>();
-            Host.Build<AdsManager>();
-            Host.Build<SoundController>();
-            Generic.Instance.Cash = cash;
-            var menu = Host.Build<MainMenuController>();
-            Host.Frame();
-            return menu;
-        }
-
         static ItemGroupHandler StoreTab(InventoryStore store, InventoryGroup group)
         {
             var tab = Host.Build<ItemGroupHandler>("ivStore"); // the tab finds its store as its parent
@@ -501,7 +489,6 @@ namespace Game.Tests
             Host.Build<Belderix.Achievements.AchievementsManager>();
             Host.Frame();
             var achievements = F<Belderix.Achievements.AchievementsUI>(menu, "achievementsScreen");
-            new GameObject("count", typeof(Text)).transform.SetParent(F<GameObject>(achievements, "completedCounter").transform, false);
             menu.OnAchievementsButtonClick();
             Assert.True(achievements.gameObject.activeSelf);
             Assert.Contains("ratioText: 00 / ", Host.Screen());

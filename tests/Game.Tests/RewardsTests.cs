@@ -33,23 +33,6 @@ namespace Game.Tests
             return Object.Instantiate(prefab);
         }
 
-        /// <summary>The menu scene's managers: game data, ads and billing, sound, the menu itself.</summary>
-        static MainMenuController Menu(int cash = 0)
-        {
-            PlayerPrefs.SetInt("Consent", 1);
-            Host.Build<Generic>();
-            Host.Build<AdsManager>();
-            Host.Build<SoundController>();
-            Generic.Instance.Cash = cash;
-            var menu = Host.Build<MainMenuController>();
-            // The achievements screen is saved hidden; its completed badge holds the count Text.
-            var achievements = F<AchievementsUI>(menu, "achievementsScreen");
-            achievements.gameObject.SetActive(false);
-            new GameObject("completedCount", typeof(Text)).transform.SetParent(F<GameObject>(achievements, "completedCounter").transform, false);
-            Host.Frame();
-            return menu;
-        }
-
         static readonly DailyBonusReward.RewardType[] BonusDays =
         {
             DailyBonusReward.RewardType.Cash, DailyBonusReward.RewardType.Grenade, DailyBonusReward.RewardType.EnergyDrink,
