@@ -95,7 +95,7 @@ namespace UnityEngine
         internal IEnumerable<Transform> SelfAndDescendants()
         {
             yield return this;
-            foreach (var c in Children.ToArray())
+            foreach (var c in Children)
                 foreach (var d in c.SelfAndDescendants()) yield return d;
         }
 

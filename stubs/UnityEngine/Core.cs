@@ -117,7 +117,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => Set(key, "s" + value);
         public static int GetInt(string key) => GetInt(key, 0);
         public static int GetInt(string key, int defaultValue) => TryGet(key, 'i', out var v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
-        public static float GetFloat(string key) => GetFloat(key, 0f);
         public static float GetFloat(string key, float defaultValue) => TryGet(key, 'f', out var v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         public static string GetString(string key) => GetString(key, "");
         public static string GetString(string key, string defaultValue) => TryGet(key, 's', out var v) ? v : defaultValue;
@@ -132,10 +131,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        internal static readonly HashSet<KeyCode> Keys = new HashSet<KeyCode>();
         internal static readonly Dictionary<string, float> Axes = new Dictionary<string, float>();
         public static Vector3 mousePosition { get; internal set; }
-        public static bool GetKey(KeyCode key) => Keys.Contains(key);
+        public static bool GetKey(KeyCode key) => false; // no keyboard
         public static float GetAxis(string axisName) => Axes.TryGetValue(axisName, out var v) ? v : 0f;
     }
 }

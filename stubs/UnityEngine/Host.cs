@@ -63,7 +63,6 @@ namespace UnityEngine
             SceneManager.Reset();
             Time.Reset();
             PlayerPrefs.Forget();
-            Input.Keys.Clear();
             Input.Axes.Clear();
             lock (Debug.Lines) Debug.Lines.Clear();
             Resetting?.Invoke();

@@ -133,7 +133,7 @@ namespace UnityEngine
         public static void CopyFields(object source, object target, Dictionary<object, object> map)
         {
             foreach (var f in Serialization.SerializedFields(source.GetType()))
-                f.SetValue(target, CopyValue(f.GetValue(source), f.FieldType, map));
+                f.SetValue(target, CopyValue(f.GetValue(source), map));
             // The engine's own components keep their state (a Text's text, an Image's sprite) too.
             for (var t = source.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
             {
@@ -142,12 +142,12 @@ namespace UnityEngine
                 {
                     var value = f.GetValue(source);
                     if (f.IsInitOnly || value is Events.UnityEventBase) continue;
-                    f.SetValue(target, CopyValue(value, f.FieldType, map));
+                    f.SetValue(target, CopyValue(value, map));
                 }
             }
         }
 
-        public static object CopyValue(object value, Type type, Dictionary<object, object> map)
+        public static object CopyValue(object value, Dictionary<object, object> map)
         {
             if (value == null) return null;
             if (value is Object o) return map.TryGetValue(o, out var mapped) ? mapped : o;
@@ -155,13 +155,13 @@ namespace UnityEngine
             if (value is Array array)
             {
                 var copy = Array.CreateInstance(array.GetType().GetElementType(), array.Length);
-                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), copy.GetType().GetElementType(), map), i);
+                for (int i = 0; i < array.Length; i++) copy.SetValue(CopyValue(array.GetValue(i), map), i);
                 return copy;
             }
             if (value is IList list)
             {
                 var copy = (IList)Activator.CreateInstance(value.GetType());
-                foreach (var item in list) copy.Add(CopyValue(item, Serialization.ElementType(value.GetType()), map));
+                foreach (var item in list) copy.Add(CopyValue(item, map));
                 return copy;
             }
             if (!Serialization.IsSerializableType(value.GetType())) return value;

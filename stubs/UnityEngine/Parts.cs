@@ -99,8 +99,14 @@ namespace UnityEngine
 
     public sealed class Camera : Behaviour
     {
-        public static Camera main => Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().FirstOrDefault(c => c.tag == "MainCamera") ?? (Camera)Object.FindObjectOfType(typeof(Camera));
-        public float fieldOfView { get; set; } = 60f;
+        public static Camera main
+        {
+            get
+            {
+                var all = Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().ToArray();
+                return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
+            }
+        }
         public Vector3 ScreenToWorldPoint(Vector3 position) => position;
     }
 

@@ -23,7 +23,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name { get; internal set; }
-        public int buildIndex => SceneManager.BuildScenes.IndexOf(name);
     }
 
     public static class SceneUtility
@@ -45,7 +44,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene { name = active };
 
         public static void LoadScene(string sceneName) => pending = sceneName;
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(BuildScenes[sceneBuildIndex]);
 
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {

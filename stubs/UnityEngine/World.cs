@@ -85,7 +85,7 @@ namespace UnityEngine
                     if (!c) continue;
                     if (now && !o.activeInHierarchy) break;
                     if (now) Wake(c);
-                    else if (c is Behaviour b && b.enableCalled) { b.enableCalled = false; Messages.Call(b, "OnDisable"); }
+                    else if (c is Behaviour b) SetEnabled(b, false);
                 }
                 if (!now) StopCoroutines(o);
             }
@@ -113,14 +113,20 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- frames
 
+        // Each caller takes a snapshot (ToArray) before any message runs.
         static IEnumerable<MonoBehaviour> Running()
         {
-            foreach (var go in Objects.ToArray())
+            foreach (var go in Objects)
             {
                 if (!go || !go.activeInHierarchy) continue;
-                foreach (var c in go.components.ToArray())
-                    if (c is MonoBehaviour mb && mb && mb.enabled && mb.enableCalled && go.activeInHierarchy) yield return mb;
+                foreach (var c in go.components)
+                    if (c is MonoBehaviour mb && mb && mb.enabled && mb.enableCalled) yield return mb;
             }
+        }
+
+        static void SendStarted(string message)
+        {
+            foreach (var mb in Running().Where(m => m.started).ToArray()) if (mb && mb.enabled) Messages.Call(mb, message);
         }
 
         public static void Frame(float dt)
@@ -134,14 +140,14 @@ namespace UnityEngine
                 mb.started = true;
                 Messages.Call(mb, "Start");
             }
-            foreach (var mb in Running().Where(m => m.started).ToArray()) if (mb && mb.enabled) Messages.Call(mb, "FixedUpdate");
-            foreach (var mb in Running().Where(m => m.started).ToArray()) if (mb && mb.enabled) Messages.Call(mb, "Update");
+            SendStarted("FixedUpdate");
+            SendStarted("Update");
             foreach (var go in Objects.ToArray())
                 if (go && go.activeInHierarchy)
                     foreach (var agent in go.components.OfType<AI.NavMeshAgent>().ToArray()) if (agent.enabled) agent.Move(Time.deltaTime);
             RunInvokes();
             RunCoroutines();
-            foreach (var mb in Running().Where(m => m.started).ToArray()) if (mb && mb.enabled) Messages.Call(mb, "LateUpdate");
+            SendStarted("LateUpdate");
             RunDestroys();
             SceneManagement.SceneManager.EndOfFrame();
         }
@@ -283,12 +289,12 @@ namespace UnityEngine
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
             else if (obj is Component c)
             {
-                if (c is Behaviour b && b.enableCalled) { b.enableCalled = false; Messages.Call(b, "OnDisable"); }
+                if (c is Behaviour b) SetEnabled(b, false);
                 if (c.awoken && c is MonoBehaviour) Messages.Call(c, "OnDestroy");
                 c.gameObject?.components.Remove(c);
                 c.destroyed = true;
                 invokes.RemoveAll(i => ReferenceEquals(i.owner, c));
-                coroutines.Where(x => ReferenceEquals(x.owner, c)).ToList().ForEach(Finish);
+                if (c is MonoBehaviour mb) StopCoroutines(mb, _ => true);
             }
             else obj.destroyed = true;
         }
