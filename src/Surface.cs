@@ -1,2 +1,2 @@
-// Kind of ground a SurfaceType marks for footsteps; the same kinds as MaterialType.MaterialTypeEnum.
-public enum Surface {Plaster, Metall, Folliage, Rock, Wood, Brick, Concrete, Dirt, Glass, Water}
+// Kind of ground a SurfaceType marks for footsteps: the kinds of MaterialType.MaterialTypeEnum, under the name SurfaceType uses.
+global using Surface = MaterialType.MaterialTypeEnum;

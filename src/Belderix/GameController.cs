@@ -114,8 +114,8 @@ namespace Belderix
             }
             else
             {
-                // Reading TotalEnemy sets the battle's count, so the alive count starts full.
-                gameplayUI.ShowKilledAndAlive(0, battleMission.TotalEnemy);
+                // Reading TotalEnemy sets the battle's count, so StartBattle shows the alive count full.
+                _ = battleMission.TotalEnemy;
                 battleMission.StartBattle();
             }
         }

@@ -54,7 +54,6 @@ public class LeanTween : MonoBehaviour
 
     private void Update()
     {
-        foreach (var tween in tweens.ToArray())
-            if (tween.Update()) tweens.Remove(tween);
+        tweens.RemoveAll(tween => tween.Update());
     }
 }

@@ -1,10 +1,2 @@
-// Stands in for Photon PUN classic's PhotonMessageInfo: which view a serialized update or an RPC came through.
-public struct PhotonMessageInfo
-{
-    public readonly PhotonView photonView;
-
-    public PhotonMessageInfo(PhotonView view)
-    {
-        photonView = view;
-    }
-}
+// Stands in for Photon PUN classic's PhotonMessageInfo: what came with a serialized update (nothing the scripts read).
+public struct PhotonMessageInfo { }

@@ -1,10 +1,6 @@
-// Stands in for Photon PUN classic's Photon.MonoBehaviour: a MonoBehaviour that reaches its object's PhotonView.
-using UnityEngine;
+// Stands in for Photon PUN classic's Photon.MonoBehaviour, the base of the networked scripts.
 
 namespace Photon
 {
-    public class MonoBehaviour : UnityEngine.MonoBehaviour
-    {
-        public PhotonView photonView => GetComponent<PhotonView>();
-    }
+    public class MonoBehaviour : UnityEngine.MonoBehaviour { }
 }

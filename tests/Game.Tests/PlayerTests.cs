@@ -406,9 +406,9 @@ namespace Game.Tests
 
             var send = new PhotonStream(true, null);
             var serialize = typeof(PlayerNetworkControl).GetMethod("OnPhotonSerializeView", BindingFlags.Instance | BindingFlags.NonPublic);
-            serialize.Invoke(net, new object[] { send, new PhotonMessageInfo(p.GetComponent<PhotonView>()) });
+            serialize.Invoke(net, new object[] { send, default(PhotonMessageInfo) });
             var copy = Object.Instantiate(p).GetComponent<PlayerNetworkControl>();
-            serialize.Invoke(copy, new object[] { new PhotonStream(false, send.ToArray()), new PhotonMessageInfo(copy.GetComponent<PhotonView>()) });
+            serialize.Invoke(copy, new object[] { new PhotonStream(false, send.ToArray()), default(PhotonMessageInfo) });
             Assert.Equal(1, F<int>(copy, "slot"));
             Assert.True(F<bool>(copy, "SycAllowFire"));
             Object.Destroy(copy.gameObject);
