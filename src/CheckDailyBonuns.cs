@@ -87,11 +87,7 @@ public class CheckDailyBonuns : MonoBehaviour
         {
             case DailyBonusReward.RewardType.Cash:
                 Generic.Instance.Cash = 100;
-                MainMenuController.Instance.updateDollarsText();
-                if (Belderix.Store.InventoryStore.Instance)
-                {
-                    Belderix.Store.InventoryStore.Instance.UpdateCash();
-                }
+                MainMenuController.ShowCash();
                 break;
             case DailyBonusReward.RewardType.DefuseKit:
                 Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.DefuseKit).amount = Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.DefuseKit).amount + 2;

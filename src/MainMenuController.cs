@@ -65,6 +65,22 @@ public class MainMenuController : MonoBehaviour
     }
 
     /// <summary>
+    /// Shows the changed cash on the menu and on the store, as a store purchase does; either may be
+    /// absent (an upgrade row also serves in play, the store only wakes once opened).
+    /// </summary>
+    public static void ShowCash()
+    {
+        if (Instance)
+        {
+            Instance.updateDollarsText();
+        }
+        if (Belderix.Store.InventoryStore.Instance)
+        {
+            Belderix.Store.InventoryStore.Instance.UpdateCash();
+        }
+    }
+
+    /// <summary>
     /// Replays the spend particles: turning the object off and on restarts them.
     /// </summary>
     public void showSpendCurrencyParticles()

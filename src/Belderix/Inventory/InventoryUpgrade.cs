@@ -99,15 +99,7 @@ namespace Belderix.Inventory
                 // Assigns the negated price instead of subtracting it; the Cash setter has to
                 // treat a negative value as a deduction for this to charge correctly.
                 Generic.Instance.Cash = -upgradeItem.getUpgradePrice;
-                // The shown cash follows, as after a store purchase (the row also serves in play).
-                if (MainMenuController.Instance)
-                {
-                    MainMenuController.Instance.updateDollarsText();
-                }
-                if (Store.InventoryStore.Instance)
-                {
-                    Store.InventoryStore.Instance.UpdateCash();
-                }
+                MainMenuController.ShowCash();
                 upgradeItem.Next(ivType);
                 SetDetail();
                 EventRegistor(false);
