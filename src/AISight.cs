@@ -48,12 +48,12 @@ public class AISight : MonoBehaviour {
 
 		Alerted = false;
 
-		player = null;
-		
-		// Patrol resumes only when no waypoint is left.
-		if (TDK_BMain.waypoint == null) {
+		// Patrol resumes when no waypoint is left or the waypoint was the lost player.
+		if (TDK_BMain.waypoint == null || TDK_BMain.waypoint.gameObject == player) {
 			TDK_BMain.SetWayPoint();
 		}
+
+		player = null;
 
 	}
 	

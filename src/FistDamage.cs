@@ -22,13 +22,17 @@ public class FistDamage : MonoBehaviour {
             {
                 if (photonFist)
                 {
-                    GameObject Blood = PhotonNetwork.Instantiate(bloodfx.name, transform.position, transform.rotation, 0);
+                    // Only the owner spawns the networked blood, so each hit shows one for everyone.
+                    if (plyahealth.gameObject.GetComponent<PhotonView>().isMine)
+                    {
+                        GameObject Blood = PhotonNetwork.Instantiate(bloodfx.name, transform.position, transform.rotation, 0);
+                    }
                     AudioSource.PlayClipAtPoint(SFXHit, transform.position, 1f);
                     if (other.GetComponent<Hitmark>().HealthScript.alive)
                         if (plyahealth.gameObject.GetComponent<PhotonView>().isMine)
                         {
                            
-                            other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage + other.GetComponent<Hitmark>().DamageMultiplier);
+                            other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("Takedamage", PhotonTargets.AllBuffered, damage * other.GetComponent<Hitmark>().DamageMultiplier);
                             other.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<PhotonView>().RPC("TakedamageReact", PhotonTargets.AllBuffered);
                         }
                 }
@@ -39,7 +43,7 @@ public class FistDamage : MonoBehaviour {
                     if (other.GetComponent<Hitmark>().HealthScript.alive)
                     {
                         
-                        other.GetComponent<Hitmark>().HealthScript.Takedamage(damage + other.GetComponent<Hitmark>().DamageMultiplier);
+                        other.GetComponent<Hitmark>().HealthScript.Takedamage(damage * other.GetComponent<Hitmark>().DamageMultiplier);
                         other.GetComponent<Hitmark>().HealthScript.TakedamageReact();
                     }
 

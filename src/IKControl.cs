@@ -60,9 +60,11 @@ public class IKControl : MonoBehaviour
             }
             else
             {
-                // Switching off clears the right-hand and look weights.
+                // Switching off clears the hand and look weights.
                 animator.SetIKPositionWeight(AvatarIKGoal.RightHand, 0);
                 animator.SetIKRotationWeight(AvatarIKGoal.RightHand, 0);
+                animator.SetIKPositionWeight(AvatarIKGoal.LeftHand, 0);
+                animator.SetIKRotationWeight(AvatarIKGoal.LeftHand, 0);
                 animator.SetLookAtWeight(0);
             }
         }

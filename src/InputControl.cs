@@ -178,14 +178,14 @@ public class InputControl : MonoBehaviour
 		autoFireButton.transform.GetChild(2).gameObject.GetComponent<Text>().text = AutoFire ? "Auto Fire" : "Manual Fire";
 		// Releases a held fire button when switching back to manual so firing does not stay
 		// latched.
-		if (!AutoFire && CrossPlatformInputManager.GetButtonDown("Fire1")) CrossPlatformInputManager.SetButtonUp("Fire1");
+		if (!AutoFire && CrossPlatformInputManager.GetButton("Fire1")) CrossPlatformInputManager.SetButtonUp("Fire1");
 	}
 	#endregion
 	private void Awake()
     {
-		// Registers this as the controller's input instance; stamina pause and resume go through
-		// this reference.
-		GameController.Instance.inputControl = this;
+		// Registers the local player as the controller's input instance; stamina pause and resume
+		// go through this reference.
+		if (GetComponent<PhotonView>() == null || GetComponent<PhotonView>().isMine) GameController.Instance.inputControl = this;
 		 AS_Script = GetComponent (typeof(AnimStates)) as AnimStates;
 		 Weap_Script = GetComponent (typeof(WeaponControl)) as WeaponControl;
 		 anim = GetComponent (typeof(Animator)) as Animator;
@@ -455,9 +455,8 @@ public class InputControl : MonoBehaviour
 		   melee = false;
 	   }
 
-	   // GetButton is true on every frame the button is held, so ToggleRun flips each of those
-	   // frames.
-	   if (CrossPlatformInputManager.GetButton("ToggleMovement"))
+	   // ToggleRun flips once per press of the button.
+	   if (CrossPlatformInputManager.GetButtonDown("ToggleMovement"))
 	   {
 
 		   AS_Script.ToggleRun = !AS_Script.ToggleRun;

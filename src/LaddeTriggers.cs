@@ -10,8 +10,8 @@ public class LaddeTriggers : MonoBehaviour {
     public Transform LadderPos;
 
     /// <summary>
-    /// GetButtonDown is true for a single frame, so the stay callback has to fire during that frame
-    /// for the press to register.
+    /// The held button is read, because a physics step need not run in the one frame that sees a
+    /// press; a climb already under way is not started again.
     /// </summary>
     private void OnTriggerStay(Collider other) {
 
@@ -19,7 +19,7 @@ public class LaddeTriggers : MonoBehaviour {
         {
             if (Starter == true && other.gameObject.GetComponent<Hitmark>())
             {
-                if (CrossPlatformInputManager.GetButtonDown("Interact"))
+                if (CrossPlatformInputManager.GetButton("Interact") && !other.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<LadderControl>().isClimbing)
                 {
                     // The hit collider carries a Hitmark, and the ladder state sits on the object
                     // of its HealthScript, not on the collider itself.
@@ -39,7 +39,7 @@ public class LaddeTriggers : MonoBehaviour {
 
                 if (Starter == true && other.gameObject.GetComponent<Hitmark>())
                 {
-                    if (CrossPlatformInputManager.GetButtonDown("Interact"))
+                    if (CrossPlatformInputManager.GetButton("Interact") && !other.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<LadderControl>().isClimbing)
                     {
                         other.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<LadderControl>().LadderPos = LadderPos;
                         other.gameObject.GetComponent<Hitmark>().HealthScript.gameObject.GetComponent<LadderControl>().isClimbing = true;

@@ -44,7 +44,7 @@ public class PlayerGrenade : MonoBehaviour
 
                     if (col.GetComponent<Health>())
                     {
-                        float calc = detail.damage / Vector3.Distance(transform.position, col.transform.position);
+                        float calc = detail.damage / Mathf.Max(1f, Vector3.Distance(transform.position, col.transform.position));
                         print("Damage :" + calc);
                         col.GetComponent<Health>().Takedamage(calc);
                 }

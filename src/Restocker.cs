@@ -24,11 +24,13 @@ public class Restocker : MonoBehaviour {
 				if(TypeOfRestalk == TypeStock.Bullet){
 					if((UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Interact"))){
 						other.GetComponent<WeaponControl>().CurrentWeapon.GetComponent<PhotonView>().RPC("Restock",PhotonTargets.AllBuffered);
+						this.gameObject.SetActive(false);
 						AudioSource.PlayClipAtPoint(Restalked,transform.position,0.9f);
 					}
 				}
 				else{
 					other.GetComponent<PhotonView>().RPC("HealthGenerate",PhotonTargets.AllBuffered);
+					this.gameObject.SetActive(false);
 				}
 			}else{
 				if(TypeOfRestalk == TypeStock.Bullet){

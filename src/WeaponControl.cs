@@ -137,7 +137,7 @@ public class WeaponControl : MonoBehaviour
 		}
 		else if (hit.GetComponent<Hitmark>())
 		{
-			hit.GetComponent<Hitmark>().HealthScript.Takedamage(info.Damage + hit.GetComponent<Hitmark>().DamageMultiplier);
+			hit.GetComponent<Hitmark>().HealthScript.Takedamage(info.Damage * hit.GetComponent<Hitmark>().DamageMultiplier);
 		}
 		else if (hit.GetComponent<Health>())
 		{

@@ -59,7 +59,7 @@ namespace Belderix
 					print("Damage :" + tempValue);
 					hitCollider.GetComponent<ObjectHealth>().TakeDamage(new Damage { value = tempValue, weapon = InventoryType.Bomb });
 				}
-				else if (hitCollider.GetComponent<StaticEnemy>())
+				else if (hitCollider.GetComponent<StaticEnemy>() && hitCollider.GetComponent<ObjectHealth>())
 				{
 					tempValue = Vector3.Distance(transform.position, hitCollider.transform.position);
 					tempValue = tempValue > 0 ? (damage / tempValue) : damage;

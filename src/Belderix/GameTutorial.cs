@@ -108,7 +108,7 @@ namespace Belderix {
 						obj.SetActive(true);
 					}
 				}
-				Achievements.AchievementsManager.Instance.UpdateAchievements(Achievements.Type.Tutorial, 1);
+				if (Achievements.AchievementsManager.Instance) Achievements.AchievementsManager.Instance.UpdateAchievements(Achievements.Type.Tutorial, 1);
 			}
 			
 			AdsManager.Instance.CustomEvent(1, "TutorialSkip");

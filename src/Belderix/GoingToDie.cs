@@ -20,6 +20,14 @@ namespace Belderix
             StartCoroutine(Counter());
         }
 
+        void OnDisable()
+        {
+            if (AdsManager.Instance)
+            {
+                AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
+            }
+        }
+
         IEnumerator Counter()
         {
             // Timer restarts from zero on every enable, so re-showing the panel gives a full
@@ -61,7 +69,9 @@ namespace Belderix
 
             if (AdsManager.Instance)
             {
-                // Each click adds a handler; it only detaches itself once a callback arrives.
+                // One handler at a time; it detaches itself once a callback arrives, or when the
+                // panel closes.
+                AdsManager.Instance.OnRewardedVideoCallBack -= Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.OnRewardedVideoCallBack += Instance_OnRewardedVideoCallBack;
                 AdsManager.Instance.ShowRewardedVideo(RewardType.InventoryItem, 200);
                 AdsManager.Instance.CustomEvent(GameController.Instance.missionNo, "ReviveVideoClick");

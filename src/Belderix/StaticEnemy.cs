@@ -105,7 +105,7 @@ namespace Belderix {
             //getting access to the ray for the bullet points
             ray = new Ray(bulletPoint.transform.position, bulletPoint.transform.forward);
             //raycasting for the hitting target by the previously handled ray
-            if (Physics.Raycast(ray, out hit)) {
+            if (Physics.Raycast(ray, out hit, range, hitLayer)) {
                 //if the root of the hit collider is tagged Player
                 if (hit.collider.transform.root.gameObject.tag == "Player") {
                     //moving the alert ring to the position of the player

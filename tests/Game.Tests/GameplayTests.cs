@@ -394,8 +394,10 @@ namespace Game.Tests
             {
                 new PlayerFriend.Route { target = Point("first", new Vector3(0, 0, 6)).transform, waitType = PlayerFriend.WaitType.Cover },
                 new PlayerFriend.Route { target = Point("second", new Vector3(6, 0, 6)).transform, movementType = PlayerFriend.MovementType.Run },
+                new PlayerFriend.Route { target = Point("third", new Vector3(6, 0, 12)).transform },
             });
             friend.gameObject.SetActive(true);
+            AddWave(WaveType.Simple, 1);
             AddWave(WaveType.Simple, 1);
             AddWave(WaveType.Simple, 1);
             gc.StartGame();
@@ -406,6 +408,12 @@ namespace Game.Tests
             Host.Run(0.5f);
             Assert.Equal(2f, friend.GetComponent<Animator>().GetFloat("Horizontal"));
             Assert.True(Host.RunUntil(() => Vector3.Distance(friend.transform.position, new Vector3(6, 0, 6)) < 0.2f, 5));
+
+            // A dead friend stays where it fell when the next wave starts.
+            friend.TakeDamage(100);
+            KillEnemies();
+            Host.Run(1);
+            Assert.InRange(Vector3.Distance(friend.transform.position, new Vector3(6, 0, 6)), 0f, 0.2f);
         }
 
         [Fact]
@@ -417,6 +425,7 @@ namespace Game.Tests
             Host.Raycasts = true;
             var alert = Character<StaticEnemyAlert>(new Vector3(0, 0, 30), typeof(SphereCollider));
             var sniper = F<StaticEnemy>(alert, "enemy");
+            Set(sniper, "hitLayer", (LayerMask)~0);
             sniper.gameObject.AddComponent<Animator>();
             var body = sniper.gameObject.AddComponent<ObjectHealth>();
             AddWave(WaveType.Sniper, 0).waveEnemies.Add(alert.transform);
@@ -477,6 +486,7 @@ namespace Game.Tests
 
             F<Button>(UI, "pauseButton").onClick.Invoke();
             F<Button>(paused, "replayButton").onClick.Invoke();
+            Assert.Single(Host.Log, "AdNetwork: interstitial ReplayButton");
             Host.Frame();
             Assert.Equal("Gameplay", SceneManager.GetActiveScene().name);
             Assert.False(gc);
@@ -569,6 +579,9 @@ namespace Game.Tests
             tutorial = Tutorial();
             AddWave(WaveType.Simple, 1);
             gc.StartGame();
+            // The tutorial's last wave cleared: the mission ends, there is no point to move to.
+            KillEnemies();
+            Assert.Equal("Well Done ", Text(UI, "messageTitle"));
             F<Button>(tutorial, "skipButton").onClick.Invoke();
             Assert.False(Shown(tutorial, "tutorialGroup"));
             Assert.True(gc.IsTutorialCompleted);

@@ -143,6 +143,12 @@ namespace Game.Tests
             Assert.True(anim.GetBool("Sprint"));
             CrossPlatformInputManager.SetAxis("Vertical", 0f);
 
+            // Held over four frames, the toggle turns run mode on once.
+            CrossPlatformInputManager.SetButtonDown("ToggleMovement");
+            for (int i = 0; i < 4; i++) Host.Frame();
+            CrossPlatformInputManager.SetButtonUp("ToggleMovement");
+            Assert.True(player.GetComponent<AnimStates>().ToggleRun);
+
             Press("NextWeapon");
             Assert.Equal(1, Weapons(player).WeaponIndex);
             Assert.True(Weapons(player).CurrentWeapon.gameObject.activeSelf);
@@ -233,6 +239,7 @@ namespace Game.Tests
             var top = new GameObject("ladder top", typeof(LaddeTriggers));
             CrossPlatformInputManager.SetButtonDown("Interact");
             Host.Frame();
+            Host.Frame(); // the press was seen in a frame that ran no physics step
             bottom.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
             Host.Frame();
             var ladder = player.GetComponent<LadderControl>();
@@ -271,6 +278,11 @@ namespace Game.Tests
             barrel.gameObject.AddComponent<MeshRenderer>();
             Set(barrel, "effectMask", (LayerMask)~0);
             barrel.transform.position = enemy.transform.position + new Vector3(0, 0, 10);
+            // A static enemy with no health of its own, caught first, is passed over.
+            var guard = Host.Build<StaticEnemy>();
+            guard.gameObject.AddComponent<Animator>();
+            guard.gameObject.AddComponent<Collider>();
+            guard.transform.position = barrel.transform.position + Vector3.right;
             var health = barrel.GetComponent<ObjectHealth>();
             health.TakeDamage(new Damage { value = 60, weapon = InventoryType.RPG });
             health.TakeDamage(new Damage { value = 60, weapon = InventoryType.RPG });
@@ -303,12 +315,12 @@ namespace Game.Tests
             var enemy = Enemy(new Vector3(0, 0, 1));
             var part = Host.Add<Hitmark>(Child(enemy.transform, "chest", Vector3.up, typeof(Collider)));
             part.HealthScript = Life(enemy);
-            part.DamageMultiplier = 5;
+            part.DamageMultiplier = 2;
             var fist = Host.Build<FistDamage>("bloodfx");
             fist.plyahealth = Life(player);
             fist.damage = 20;
             fist.SendMessage("OnTriggerEnter", part.GetComponent<Collider>());
-            Assert.Equal(75f, Life(enemy).health);
+            Assert.Equal(60f, Life(enemy).health);
             Assert.True(Anim(enemy.Player.transform).GetBool("Hit"));
 
             Press("NextWeapon");
@@ -328,6 +340,15 @@ namespace Game.Tests
             medic.TypeOfRestalk = Restocker.TypeStock.Health;
             medic.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
             Assert.Equal(1000f, Life(player).health);
+
+            // Networked, the pack heals through its RPC once and is gone too.
+            Host.Add<PhotonView>(player.gameObject);
+            Life(player).Takedamage(400);
+            medic = new GameObject("medic", typeof(Restocker)).GetComponent<Restocker>();
+            medic.TypeOfRestalk = Restocker.TypeStock.Health;
+            medic.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+            Assert.Equal(1000f, Life(player).health);
+            Assert.False(medic.gameObject.activeSelf);
         }
 
         [Fact]
@@ -370,12 +391,17 @@ namespace Game.Tests
             Assert.True(Host.RunUntil(() => enemy.waypoint == enemy.waypointParent.GetChild(1), 5f));
 
             var sight = enemy.GetComponentInChildren<AISight>();
+            enemy.waypoint = null;
             sight.SendMessage("OnTriggerEnter", player.GetComponent<Collider>());
             Host.Run(2f);
             Assert.Equal(player.transform, enemy.Target);
+            Assert.Equal(player.transform, enemy.waypoint);
             Assert.True(model.GetBool("Aim"));
             Assert.True(model.GetBool("Fire"));
             Assert.True(Life(player).health < 1000f);
+            // The player gets away: the patrol takes over from the player's position.
+            sight.SendMessage("OnTriggerExit", player.GetComponent<Collider>());
+            Assert.Equal(enemy.waypointParent, enemy.waypoint.parent);
 
             var bar = F<Transform>(enemy.GetComponent<AIGUI>(), "HeadGUI");
             Host.Run(4f);

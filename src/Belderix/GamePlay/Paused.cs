@@ -28,6 +28,7 @@ namespace Belderix.GamePlay
         {
             if (resumeButton)
             {
+                resumeButton.onClick.RemoveAllListeners();
                 resumeButton.onClick.AddListener(() =>
                 {
                     OnResumeButtonClick();
@@ -35,6 +36,7 @@ namespace Belderix.GamePlay
             }
             if (homeButton)
             {
+                homeButton.onClick.RemoveAllListeners();
                 homeButton.onClick.AddListener(() =>
                 {
                     OnHomeButtonClick();
@@ -42,6 +44,7 @@ namespace Belderix.GamePlay
             }
             if (replayButton)
             {
+                replayButton.onClick.RemoveAllListeners();
                 replayButton.onClick.AddListener(() =>
                 {
                     OnReplayButtonClick();

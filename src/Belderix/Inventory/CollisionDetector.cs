@@ -35,27 +35,27 @@ namespace Belderix.Inventory
             switch (actionObject.layer)
             {
                 case 11://item bomb key
-                    pickUpScript = action ? actionObject.GetComponent<PickUpItem>() : pickUpScript;
+                    pickUpScript = actionObject.GetComponent<PickUpItem>();
                     if (pickUpScript)
                     {
                         pickUpScript.PickUpItemUI(action);
                         return;
                     }
-                    bombPoint = action ? actionObject.GetComponent<BombPlantingPoint>() : bombPoint;
+                    bombPoint = actionObject.GetComponent<BombPlantingPoint>();
                     if (bombPoint)
                     {
                         BombPlantingController.Instance.ShowBomb(bombPoint, action);
                         return;
                     }
 
-                    enemyBomb = action ? actionObject.GetComponent<PlantedBombBehaviour>() : enemyBomb;
+                    enemyBomb = actionObject.GetComponent<PlantedBombBehaviour>();
                     if (enemyBomb && !enemyBomb.isDefuse)
                     {
                         BombPlantingController.Instance.ShowDefueBomb(enemyBomb, action);
                         return;
                     }
 
-                    keySytem = action ? actionObject.GetComponent<KeySystem>() : keySytem;
+                    keySytem = actionObject.GetComponent<KeySystem>();
                     if (keySytem)
                     {
                         keySytem.ShowButton(action);
@@ -71,7 +71,7 @@ namespace Belderix.Inventory
                     }
                     break;
                 case 20://Rescue
-                    rescueControl = action ? actionObject.GetComponent<HostageRescue>() : rescueControl;
+                    rescueControl = action ? actionObject.GetComponent<HostageRescue>() : null;
                     if (rescueControl)
                     {
                         rescueControl.Rescue();

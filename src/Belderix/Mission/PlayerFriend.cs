@@ -76,12 +76,13 @@ namespace Belderix.Mission {
 			NextWay();
 		}
         public void NextWay() {
-			// Waves beyond the last route are ignored, so the friend stays where it is.
-			if (routeIndex>=routes.Count) {
+			// Waves beyond the last route are ignored, and so are all waves once the friend is dead,
+			// so the friend stays where it is.
+			if (routeIndex>=routes.Count || Health <= 0) {
 				return;
 			}
 			currentRoute = routes[routeIndex];
-			StopCoroutine(Movement());
+			StopAllCoroutines();
 			StartCoroutine(Movement());
 			routeIndex++;
 		}

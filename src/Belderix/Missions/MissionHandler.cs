@@ -96,6 +96,13 @@ namespace Belderix.Missions
         private void MoveToNextPoint()
         {
             GameController.Instance.TutorialCompleted(GameTutorial.StepType.Fire);
+            // After the last wave there is no point to move to: the mission ends as it does out of
+            // the tutorial.
+            if (currentWave >= maxWaves)
+            {
+                ShowNext();
+                return;
+            }
             UI.ShowMessage("next", "move to target point", true);
             // currentWave has already been advanced, so this points at the upcoming wave.
             ShowWaveIndicator(waves[currentWave].indicatorPoint);

@@ -38,7 +38,7 @@ namespace Belderix.Missions {
 			demoCamera.gameObject.SetActive(true);
 			GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Intro);
 			StopCoroutine("ActionStart");
-			StartCoroutine(ActionStart());
+			StartCoroutine("ActionStart");
 		}
 
 		IEnumerator ActionStart() {
