@@ -126,8 +126,9 @@ public class CustomCharacterUI : MonoBehaviour
                 currentGroup = item;
             }
         }
-        // Colour only applies to Top and Bottom, so the colour box is hidden for faces.
-        colorBox.gameObject.SetActive((type == Customization.GroupType.Face) ? false : true);
+        // Colour only applies to Top and Bottom, so the colour box is hidden for faces and
+        // attachments.
+        colorBox.gameObject.SetActive((type == Customization.GroupType.Face || type == Customization.GroupType.Attachment) ? false : true);
         ClickAction(true);
     }
     void ClickAction(bool value)

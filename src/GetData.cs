@@ -40,11 +40,12 @@ public class GetData : MonoBehaviour
 
     public void OnBtnClick(int index)
     {
-        for (int i = 0; i < readData.PlayStoreLink.Length; i++)
+        // Without a reader, or before a thumbnail's link has arrived, a click opens nothing.
+        for (int i = 0; readData != null && i < readData.PlayStoreLink.Length; i++)
         {
             // Compares buttons by reference, so a button placed in the list twice opens every
             // matching link.
-            if (LevelThumbnails[i] == LevelThumbnails[index])
+            if (LevelThumbnails[i] == LevelThumbnails[index] && playStoreLinks[i] != null)
             {
                 Application.OpenURL(playStoreLinks[i]);
             }

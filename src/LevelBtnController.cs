@@ -13,6 +13,7 @@ public class LevelBtnController : MonoBehaviour {
         if(PlayerPrefs.GetInt("LevelsCleared", 0)+1<levelNumber) 
         {
             gameObject.GetComponent<Button>().interactable = false;
+            lockImage.SetActive(true);
             return;
         }
         else

@@ -119,6 +119,7 @@ public class MoreGameData : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         www.LoadImageIntoTexture(tex);
+        www.Dispose();
         MoreGameImages[index] = tex;
         if (index < MoreGamesPanel.Length)
         {
@@ -133,6 +134,7 @@ public class MoreGameData : MonoBehaviour
         WWW www = new WWW(URL);
         yield return www;
         www.LoadImageIntoTexture(tex);
+        www.Dispose();
         // Icons[index] stays null until this finishes, which IsReady and the main menu treat as
         // not loaded.
         Icons[index] = tex;
@@ -145,6 +147,7 @@ public class MoreGameData : MonoBehaviour
         WWW www = new WWW(URL);
         yield return www;
         www.LoadImageIntoTexture(tex);
+        www.Dispose();
         ScreenShots_Saved[index] = tex;
 
     }
@@ -211,10 +214,11 @@ public class MoreGameData : MonoBehaviour
     }
 
     /// <summary>
-    /// Checks only the icon, not the screenshot. gameIndex is 0 until SetGameIndex runs.
+    /// Checks the icon and the screenshot that LoadingData reads. gameIndex is 0 until
+    /// SetGameIndex runs.
     /// </summary>
     public bool IsReady { get {
-            return Icons != null && Icons.Length > gameIndex && Icons[gameIndex] != null;
+            return Icons != null && Icons.Length > gameIndex && Icons[gameIndex] != null && ScreenShots_Saved[gameIndex] != null;
         } }
 
     public void OpenUrl(string URL)

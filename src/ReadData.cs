@@ -90,6 +90,7 @@ public class ReadData : MonoBehaviour
         WWW www = new WWW(url);
         yield return www;
         www.LoadImageIntoTexture(texture);
+        www.Dispose();
         MoreGameImages[index] = texture;
         // Only entries with a matching panel button get a sprite and a link; MoreGamesPanel2 must
         // be at least as long as MoreGamesPanel.

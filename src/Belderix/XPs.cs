@@ -79,7 +79,7 @@ namespace Belderix
             print("Postion " + tempStart);
             this.Amount = value;
             StopCoroutine("UpdateXpAnimation");
-            StartCoroutine(UpdateXpAnimation());
+            StartCoroutine("UpdateXpAnimation");
         }
         /// <summary>
         /// Reset to Zero

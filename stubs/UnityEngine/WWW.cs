@@ -1,5 +1,5 @@
 // Engine stand-in: WWW, a real HTTP GET (HttpClient) that a coroutine waits on; LoadImageIntoTexture
-// reads the PNG's width and height.
+// reads the PNG's width and height; Dispose releases a finished download.
 using System;
 using System.Net.Http;
 using System.Text;
@@ -7,7 +7,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class WWW : CustomYieldInstruction
+    public sealed class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         readonly Task<byte[]> download;
@@ -31,6 +31,11 @@ namespace UnityEngine
             if (b.Length < 24 || b[1] != 'P' || b[2] != 'N' || b[3] != 'G') return;
             texture.width = b[16] << 24 | b[17] << 16 | b[18] << 8 | b[19];
             texture.height = b[20] << 24 | b[21] << 16 | b[22] << 8 | b[23];
+        }
+
+        public void Dispose()
+        {
+            if (download.IsCompleted) download.Dispose();
         }
     }
 }

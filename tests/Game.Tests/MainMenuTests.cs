@@ -376,6 +376,13 @@ namespace Game.Tests
             claim.OnClaimButton();
             Assert.False(claim.gameObject.activeSelf);
             Assert.True(Item(InventoryType.M4).purchased);
+            // A second reward shows its own upgrade rows only.
+            F<List<MissionClaimInventory.ClaimInventory>>(claim, "claimInventories").Add(new MissionClaimInventory.ClaimInventory { type = InventoryType.AK47, missionNo = 1 });
+            claim.CheckClaimInventory();
+            Host.Frame();
+            Assert.Contains("name: AK47", Host.Screen());
+            Assert.Equal(4, F<CanvasRenderer>(claim, "upgradeGroup").GetComponentsInChildren<InventoryUpgrade>().Length);
+            claim.OnClaimButton();
             Globals.currentLevelNumber = 1;
             Host.Build<MissionSelection>().LoadGamePlay();
             Assert.Equal("Training", Generic.Instance.gameData.SelectedMission.Title);
@@ -458,6 +465,7 @@ namespace Game.Tests
             Assert.False(buttons[1].completed.activeSelf);
             Assert.True(buttons[1].GetComponent<Button>().interactable);
             Assert.False(buttons[2].GetComponent<Button>().interactable);
+            Assert.True(buttons[2].lockImage.activeSelf);
             var image = buttons[1].GetComponent<Image>();
             Assert.True(Host.RunUntil(() => image.color.a == 0.3f, 1f));
             Assert.True(Host.RunUntil(() => image.color.a == 1f, 1f));

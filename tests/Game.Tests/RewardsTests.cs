@@ -106,6 +106,8 @@ namespace Game.Tests
         static Button LootCard(LootsStore store, int day) =>
             F<CanvasRenderer>(F<object>(store, "loots"), "mainGroup").GetComponentsInChildren<LootsItem>()[day - 1].GetComponent<Button>();
 
+        static string TodaysLoots => "Loots_" + DateTime.Now.Year + "_" + DateTime.Now.DayOfYear;
+
         static Button LootButton(LootsStore store, string name) => F<Button>(F<object>(store, "loots"), name);
 
         static AchievementsManager Achievements()
@@ -191,6 +193,16 @@ namespace Game.Tests
             var store = Loots();
             float health = Amount(InventoryType.Health), shield = Amount(InventoryType.Shield), bomb = Amount(InventoryType.Bomb);
 
+            // Another day's box, bought, leaves today's free box to be opened.
+            InAppBilling.SetAnswer(true);
+            LootCard(store, 1).onClick.Invoke();
+            LootButton(store, "BuyButton").onClick.Invoke();
+            Assert.True(Host.RunUntil(() => F<Button>(store, "Collect").gameObject.activeSelf, 3f));
+            F<Button>(store, "Collect").onClick.Invoke();
+            Host.Run(2f);
+            Assert.Equal(0, PlayerPrefs.GetInt(TodaysLoots));
+            InAppBilling.SetAnswer(false);
+
             LootCard(store, 2).onClick.Invoke();
             Assert.True(LootButton(store, "OpenButton").gameObject.activeSelf);
             LootButton(store, "OpenButton").onClick.Invoke();
@@ -205,7 +217,7 @@ namespace Game.Tests
             Host.Run(2f);
             Assert.False(LootButton(store, "OpenButton").gameObject.activeSelf);
             Assert.True(F<Text>(store, "NextTimeHint").gameObject.activeSelf);
-            Assert.Equal(1, PlayerPrefs.GetInt("Loots_" + DateTime.Now.DayOfYear));
+            Assert.Equal(1, PlayerPrefs.GetInt(TodaysLoots));
 
             Restart();
             Menu();
@@ -298,6 +310,13 @@ namespace Game.Tests
             Assert.True(F<GameObject>(soldier, "collectedMark").activeSelf);
             Assert.Contains("ratioText: 01 / 14", Host.Screen());
             Assert.Equal(100, Generic.Instance.Cash);
+
+            // With no ads manager to hold the popup's canvas, a completion is still saved.
+            AdsManager.Instance = null;
+            AchievementsManager.Instance.UpdateAchievements(Belderix.Achievements.Type.Tutorial, 1);
+            Restart();
+            Achievements();
+            Assert.Equal(1, Achievement(Belderix.Achievements.Type.Tutorial).values.current);
         }
 
         [Fact]

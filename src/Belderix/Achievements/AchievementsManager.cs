@@ -171,12 +171,15 @@ namespace Belderix.Achievements
                     if (item.values.current >= item.max)
                     {
                         // show popup message "complete"
-                        // instantiate to the correct canvas
-                        var obj = Instantiate(unlockMessagePrefab, AdsManager.Instance.CanvasObj.transform);
-                        obj.transform.localScale = Vector3.one;
-                        obj.transform.SetAsLastSibling();
+                        // instantiate to the correct canvas, which the ads manager holds
+                        if (AdsManager.Instance)
+                        {
+                            var obj = Instantiate(unlockMessagePrefab, AdsManager.Instance.CanvasObj.transform);
+                            obj.transform.localScale = Vector3.one;
+                            obj.transform.SetAsLastSibling();
 
-                        obj.Show(item.Title, item.icon, "Achievement Unlocked");
+                            obj.Show(item.Title, item.icon, "Achievement Unlocked");
+                        }
                         CompletedCount++;
                     }
 

@@ -71,6 +71,14 @@ namespace Belderix.Inventory
                     }
                 }
             }          
+            else
+            {
+                // An item without upgrades shows none of the rows left from an earlier item.
+                foreach (InventoryUpgrade row in upgradeList)
+                {
+                    row.gameObject.SetActive(false);
+                }
+            }
         }
 
         public void PositveButtonClick()

@@ -52,7 +52,7 @@ namespace Belderix.Inventory
             if(hasItem)
             {
                 StopCoroutine("ShowItem");
-                StartCoroutine(ShowItem()); 
+                StartCoroutine("ShowItem");
             }
             else
             {

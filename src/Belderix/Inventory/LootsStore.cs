@@ -226,8 +226,8 @@ namespace Belderix.Inventory
         }
 
         /// <summary>
-        /// Works out whether today's box can be opened. The key holds the day of the year, so each
-        /// calendar day gets its own flag: 0 means unopened and 1 means opened.
+        /// Works out whether today's box can be opened. The key holds the year and the day of the
+        /// year, so each calendar day gets its own flag: 0 means unopened and 1 means opened.
         /// </summary>
         public void Check()
         {
@@ -235,7 +235,7 @@ namespace Belderix.Inventory
 
             loots.IsAvailable = false;
             dateTime = DateTime.Now;
-            lootsString = "Loots_" + dateTime.DayOfYear.ToString();
+            lootsString = "Loots_" + dateTime.Year.ToString() + "_" + dateTime.DayOfYear.ToString();
 
             print(lootsString);
 
@@ -292,10 +292,18 @@ namespace Belderix.Inventory
         {
             if (AdsManager.Instance)
             {
-                // Subscribes on every Buy call without ever unsubscribing, so repeated taps add
-                // extra handlers.
+                // One handler at a time, however often the button is tapped; OnDestroy removes it.
+                AdsManager.Instance.OnItemPurchased -= AdsManager_OnInappItemPurchase;
                 AdsManager.Instance.OnItemPurchased += AdsManager_OnInappItemPurchase;
                 AdsManager.Instance.PurchaseProduct(loots.SKU);
+            }
+        }
+
+        void OnDestroy()
+        {
+            if (AdsManager.Instance)
+            {
+                AdsManager.Instance.OnItemPurchased -= AdsManager_OnInappItemPurchase;
             }
         }
 
@@ -318,8 +326,11 @@ namespace Belderix.Inventory
                 loots.IsAvailable = false;
                 boxAnimator.SetTrigger("Open");
                 // Marks today's box as opened before the cards animate, so a restart cannot reopen
-                // it.
-                PlayerPrefs.SetInt(lootsString, 1);
+                // it. A bought box of another day leaves today's free box as it was.
+                if (loots.mainClickID == loots.CurrentIndex)
+                {
+                    PlayerPrefs.SetInt(lootsString, 1);
+                }
                 StartCoroutine(CardAnimation());
             }
             CancelInvoke("Show");

@@ -114,8 +114,11 @@ namespace Belderix.Inventory
             if (currentDetail.IsUpgrade)
             {
                 InventoryUpgrade tempUpgrade;
-                // Adds one row per upgrade on every show. Earlier rows in upgradeGroup aren't
-                // removed here.
+                // Rows from an earlier reward are removed, then one row is added per upgrade.
+                for (int i = 0; i < upgradeGroup.transform.childCount; i++)
+                {
+                    Destroy(upgradeGroup.transform.GetChild(i).gameObject);
+                }
                 foreach (Details.Upgrade item in currentDetail.upgradeList)
                 {
                     tempUpgrade = Instantiate(upgradePrefab, upgradeGroup.transform);
@@ -130,13 +133,16 @@ namespace Belderix.Inventory
         }
 
         /// <summary>
-        /// Assumes ShowItem found both an inventory and a detail; otherwise currentDetail or
-        /// currentInventory may be null.
+        /// Assumes ShowItem found an inventory; a reward without a detail entry is only marked
+        /// claimed.
         /// </summary>
         public void OnClaimButton()
         {
-            currentDetail.purchased = true;
-            PlayerPrefs.SetInt(currentDetail.type.ToString(), 1);
+            if (currentDetail != null)
+            {
+                currentDetail.purchased = true;
+                PlayerPrefs.SetInt(currentDetail.type.ToString(), 1);
+            }
             currentInventory.Claimed = true;
             gameObject.SetActive(false);
         }
