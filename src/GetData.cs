@@ -40,8 +40,8 @@ public class GetData : MonoBehaviour
 
     public void OnBtnClick(int index)
     {
-        // Without a reader, or before a thumbnail's link has arrived, a click opens nothing.
-        for (int i = 0; readData != null && i < readData.PlayStoreLink.Length; i++)
+        // Without a reader, or for a link that had not arrived when Start ran, a click opens nothing.
+        for (int i = 0; readData != null && i < playStoreLinks.Length; i++)
         {
             // Compares buttons by reference, so a button placed in the list twice opens every
             // matching link.

@@ -22,7 +22,7 @@ public class Restocker : MonoBehaviour {
 		if(other.gameObject.tag == "Player"){
 			if(other.gameObject.GetComponent<PhotonView>()){
 				if(TypeOfRestalk == TypeStock.Bullet){
-					if((UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Interact"))){
+					if((UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Interact")) && other.GetComponent<WeaponControl>().CurrentWeapon.weaponInfo != null){
 						other.GetComponent<WeaponControl>().CurrentWeapon.GetComponent<PhotonView>().RPC("Restock",PhotonTargets.AllBuffered);
 						this.gameObject.SetActive(false);
 						AudioSource.PlayClipAtPoint(Restalked,transform.position,0.9f);
@@ -34,7 +34,7 @@ public class Restocker : MonoBehaviour {
 				}
 			}else{
 				if(TypeOfRestalk == TypeStock.Bullet){
-					if((UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Interact"))){
+					if((UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.GetButtonDown("Interact")) && other.GetComponent<WeaponControl>().CurrentWeapon.weaponInfo != null){
 						other.GetComponent<WeaponControl>().CurrentWeapon.weaponInfo.Restock();
 						this.gameObject.SetActive(false);
 						AudioSource.PlayClipAtPoint(Restalked,transform.position,1f);

@@ -323,11 +323,16 @@ namespace Game.Tests
             Assert.Equal(60f, Life(enemy).health);
             Assert.True(Anim(enemy.Player.transform).GetBool("Hit"));
 
+            // With the knife there is nothing to restock: the box stays.
+            var ammoBox = new GameObject("ammo", typeof(Restocker)).GetComponent<Restocker>();
+            Press("Interact");
+            ammoBox.SendMessage("OnTriggerStay", player.GetComponent<Collider>());
+            Assert.True(ammoBox.gameObject.activeSelf);
+
             Press("NextWeapon");
             var info = Weapons(player).CurrentWeapon.weaponInfo;
             info.AmmoLeft = 2;
             info.megazine = 0;
-            var ammoBox = new GameObject("ammo", typeof(Restocker)).GetComponent<Restocker>();
             CrossPlatformInputManager.SetButtonDown("Interact");
             Host.Frame();
             ammoBox.SendMessage("OnTriggerStay", player.GetComponent<Collider>());

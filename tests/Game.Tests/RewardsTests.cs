@@ -203,7 +203,7 @@ namespace Game.Tests
             Assert.Equal(0, PlayerPrefs.GetInt(TodaysLoots));
             InAppBilling.SetAnswer(false);
 
-            LootCard(store, 2).onClick.Invoke();
+            // Open is offered again at once, day 1 still the card picked: it opens today's box.
             Assert.True(LootButton(store, "OpenButton").gameObject.activeSelf);
             LootButton(store, "OpenButton").onClick.Invoke();
             var collect = F<Button>(store, "Collect");

@@ -327,7 +327,7 @@ namespace Belderix.Inventory
                 boxAnimator.SetTrigger("Open");
                 // Marks today's box as opened before the cards animate, so a restart cannot reopen
                 // it. A bought box of another day leaves today's free box as it was.
-                if (loots.mainClickID == loots.CurrentIndex)
+                if (currentDay == loots.days[loots.CurrentIndex >= loots.days.Count ? 0 : loots.CurrentIndex])
                 {
                     PlayerPrefs.SetInt(lootsString, 1);
                 }
