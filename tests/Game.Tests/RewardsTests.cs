@@ -197,8 +197,9 @@ namespace Game.Tests
             InAppBilling.SetAnswer(true);
             LootCard(store, 1).onClick.Invoke();
             LootButton(store, "BuyButton").onClick.Invoke();
-            Assert.True(Host.RunUntil(() => F<Button>(store, "Collect").gameObject.activeSelf, 3f));
-            F<Button>(store, "Collect").onClick.Invoke();
+            var collect = F<Button>(store, "Collect");
+            Assert.True(Host.RunUntil(() => collect.gameObject.activeSelf, 3f));
+            collect.onClick.Invoke();
             Host.Run(2f);
             Assert.Equal(0, PlayerPrefs.GetInt(TodaysLoots));
             InAppBilling.SetAnswer(false);
@@ -206,7 +207,6 @@ namespace Game.Tests
             // Open is offered again at once, day 1 still the card picked: it opens today's box.
             Assert.True(LootButton(store, "OpenButton").gameObject.activeSelf);
             LootButton(store, "OpenButton").onClick.Invoke();
-            var collect = F<Button>(store, "Collect");
             Assert.True(Host.RunUntil(() => collect.gameObject.activeSelf, 3f));
             var cards = F<CanvasRenderer>(store, "groupObject").GetComponentsInChildren<LootsItem>().Select(c => c.name);
             Assert.Equal(new[] { "Health", "Shield" }, cards);

@@ -254,8 +254,7 @@ namespace Belderix.Inventory
             if (lootData != 1)
             {
                 loots.IsAvailable = true;
-                // If CurrentIndex reaches the day count, the code falls back to the first day.
-                currentDay = loots.days[loots.CurrentIndex >= loots.days.Count ? 0 : loots.CurrentIndex];
+                currentDay = TodaysDay;
             }
 
             for (int i = 0; i < loots.days.Count; i++)
@@ -276,6 +275,12 @@ namespace Belderix.Inventory
             loots.OpenButton.gameObject.SetActive(loots.IsAvailable);
             NextTimeHint.gameObject.SetActive(!loots.IsAvailable);
         }
+
+        /// <summary>
+        /// The day whose box is today's free one. If CurrentIndex reaches the day count, the code
+        /// falls back to the first day.
+        /// </summary>
+        Loots.Day TodaysDay => loots.days[loots.CurrentIndex >= loots.days.Count ? 0 : loots.CurrentIndex];
 
         void Open()
         {
@@ -327,7 +332,7 @@ namespace Belderix.Inventory
                 boxAnimator.SetTrigger("Open");
                 // Marks today's box as opened before the cards animate, so a restart cannot reopen
                 // it. A bought box of another day leaves today's free box as it was.
-                if (currentDay == loots.days[loots.CurrentIndex >= loots.days.Count ? 0 : loots.CurrentIndex])
+                if (currentDay == TodaysDay)
                 {
                     PlayerPrefs.SetInt(lootsString, 1);
                 }
