@@ -18,19 +18,19 @@ public class AIAnimStates : MonoBehaviour {
 		// object always drives them.
 		if (GetComponent<PhotonView> ()) {
 			if (GetComponent<PhotonView> ().isMine) {
-				FunctionZone ();
+				UpdateAnimatorParameters ();
 			}
 		} 
 
 		else 
-			FunctionZone ();
+			UpdateAnimatorParameters ();
 
 	}
 
 	/// <summary>
 	/// Copies the brain's state into the animator parameters every frame.
 	/// </summary>
-	void FunctionZone(){
+	void UpdateAnimatorParameters(){
 
 		anim.SetFloat("Speed", UserIP_Script.instantaneousSpeed);
 		anim.SetFloat("Angle", UserIP_Script.Turn);

@@ -200,7 +200,7 @@ public class AdvFootstepSystem : MonoBehaviour
 			// since the last step.
 			if (singleFoot || zDir != 0 || (strideIndex >= 0 && lastStep >= mapStrideToTextureGroups [strideIndex].strideLength)) 
 			{
-				string text = null;
+				string textureName = null;
 				RaycastHit hit;
 				if (Physics.Raycast (transform.position, -Vector3.up, out hit, maxCheckLength)) 
 				{
@@ -251,7 +251,7 @@ public class AdvFootstepSystem : MonoBehaviour
 								}
 							}
 
-							text = terrainData.splatPrototypes [maxIndex].texture.name;
+							textureName = terrainData.splatPrototypes [maxIndex].texture.name;
 						} else 
 						{
 							int n = 0;
@@ -276,14 +276,14 @@ public class AdvFootstepSystem : MonoBehaviour
 							{
 								n = cellMix.Length -1;
 							}
-							text = terrainData.splatPrototypes[n].texture.name;
+							textureName = terrainData.splatPrototypes[n].texture.name;
 						}
 
 						i = 0;
 						bool found = false;
 						for (; !found && i < mapStrideToTextureGroups[strideIndex].textureGroups.Length; i++) {
 							for (int n = 0; n < mapStrideToTextureGroups[strideIndex].textureGroups[i].textures.Length; n++) {
-								if (mapStrideToTextureGroups[strideIndex].textureGroups[i].textures[n].name == text) {
+								if (mapStrideToTextureGroups[strideIndex].textureGroups[i].textures[n].name == textureName) {
 									found = true;
 									// Undoes the loop's i++ after the break, so i names the
 									// matching group. No match leaves i equal to Length.
@@ -302,19 +302,19 @@ public class AdvFootstepSystem : MonoBehaviour
 						{
 							if(renderer.material != null && renderer.material.mainTexture != null)
 							{
-								text = renderer.material.mainTexture.name;
+								textureName = renderer.material.mainTexture.name;
 							}
 
 							// i equal to Length means no match, and PlayStepSound then uses the
 							// default clips.
 							i = mapStrideToTextureGroups[strideIndex].textureGroups.Length;
-							if(text != null && text != string.Empty)
+							if(textureName != null && textureName != string.Empty)
 							{
 								i = 0;
 								bool found = false;
 								for (; !found && i < mapStrideToTextureGroups[strideIndex].textureGroups.Length; i++) {
 									for (int n = 0; n < mapStrideToTextureGroups[strideIndex].textureGroups[i].textures.Length; n++) {
-										if (mapStrideToTextureGroups[strideIndex].textureGroups[i].textures[n].name == text) {
+										if (mapStrideToTextureGroups[strideIndex].textureGroups[i].textures[n].name == textureName) {
 											found = true;
 											i--;
 											break;
@@ -367,13 +367,13 @@ public class AdvFootstepSystem : MonoBehaviour
 	{
 		if (clips.Length > 0) 
 		{
-			int num = UnityEngine.Random.Range(0, clips.Length);
+			int clipIndex = UnityEngine.Random.Range(0, clips.Length);
 			// The reroll needs at least two clips, which the condition checks.
-			while(nonConsecutive && clips.Length > 1 && num == footSoundController.lastClipIndex)
+			while(nonConsecutive && clips.Length > 1 && clipIndex == footSoundController.lastClipIndex)
 			{
-				num = UnityEngine.Random.Range(0, clips.Length);
+				clipIndex = UnityEngine.Random.Range(0, clips.Length);
 			}
-			footSoundController.lastClipIndex = num;
+			footSoundController.lastClipIndex = clipIndex;
 			float volume = footSoundController.originalVolume;
 			float volumeRand = UnityEngine.Random.Range(-volumeVariance, volumeVariance);
 			if(fasterIsLouder)
@@ -392,7 +392,7 @@ public class AdvFootstepSystem : MonoBehaviour
 				}
 			}
 			volume = Mathf.Clamp(volume+volumeRand, 0, 1);
-			return footSoundController.Step(clips[num], volume);
+			return footSoundController.Step(clips[clipIndex], volume);
 		}
 		return false;
 	}

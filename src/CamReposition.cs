@@ -32,15 +32,15 @@ public class CamReposition : MonoBehaviour
 
 	[SerializeField,Range(1,50f)] private float cameraSpeed = 2;
 
-	private bool IsCompleted = false;
-	private float tempDistance = 0f;
+	private bool IsIntroMoving = false;
+	private float targetDistance = 0f;
 
 	private bool IsFire;
 	private bool isBack;
 
 
 
-	private Vector3 tempPostion;
+	private Vector3 recoilTarget;
 	private Vector3 startPos;
 	private bool IsZoom;
 
@@ -65,16 +65,16 @@ public class CamReposition : MonoBehaviour
 	}
 
 	void LerpCamera () {
-		tempDistance = Vector3.Distance (CameraPivot.localPosition,endPoint);
+		targetDistance = Vector3.Distance (CameraPivot.localPosition,endPoint);
 
 		// Dividing by the distance gives a near-constant step: cameraSpeed 2, deltaTime 0.02,
 		// distance 10 gives t 0.004, a 0.04-unit move. Once t reaches 1, Lerp clamps and lands
 		// exactly on endPoint.
-		CameraPivot.localPosition =  Vector3.Lerp (CameraPivot.localPosition, endPoint, Time.deltaTime * cameraSpeed/tempDistance);
+		CameraPivot.localPosition =  Vector3.Lerp (CameraPivot.localPosition, endPoint, Time.deltaTime * cameraSpeed/targetDistance);
 
-		// Clearing IsCompleted ends the intro move, so the start message is shown once.
-		if (tempDistance == 0 || CameraPivot.localPosition == endPoint) {
-			IsCompleted = false;
+		// Clearing IsIntroMoving ends the intro move, so the start message is shown once.
+		if (targetDistance == 0 || CameraPivot.localPosition == endPoint) {
+			IsIntroMoving = false;
 
 			if (GameController.Instance.missionHandler) {
 				startMessage.Show (Generic.Instance.gameData.SelectedMission.Title, Generic.Instance.gameData.SelectedMission.Detail, null);
@@ -89,7 +89,7 @@ public class CamReposition : MonoBehaviour
 		GameController.Instance.gameplayUI.ActiveUI (GamePlayUI.Type.Intro);
 		// The intro starts 10 units back along the pivot's forward axis and moves to endPoint.
 		CameraPivot.transform.localPosition = startPos + (CameraPivot.forward * -10);
-		IsCompleted = true;
+		IsIntroMoving = true;
 	}
 
 	float effectSpeed {
@@ -110,18 +110,18 @@ public class CamReposition : MonoBehaviour
 		IsFire = true;
 
 		// The recoil target is measured from startPos, not from the current pivot position.
-		tempPostion = startPos + (CameraPivot.forward * effectDistance);
+		recoilTarget = startPos + (CameraPivot.forward * effectDistance);
 	}
 
 	void FireCameraEffect () {
-		tempDistance = Vector3.Distance (CameraPivot.localPosition,tempPostion);
+		targetDistance = Vector3.Distance (CameraPivot.localPosition,recoilTarget);
 
-		CameraPivot.localPosition =  Vector3.Lerp (CameraPivot.localPosition, tempPostion, Time.deltaTime * effectSpeed/tempDistance);
+		CameraPivot.localPosition =  Vector3.Lerp (CameraPivot.localPosition, recoilTarget, Time.deltaTime * effectSpeed/targetDistance);
 
 		// The first arrival swaps the target back to startPos; the second ends the effect.
-		if (CameraPivot.localPosition == tempPostion) {
+		if (CameraPivot.localPosition == recoilTarget) {
 			if (!isBack) {
-				tempPostion = startPos;
+				recoilTarget = startPos;
 				isBack = true;
 			} else {
 				IsFire = false;
@@ -133,7 +133,7 @@ public class CamReposition : MonoBehaviour
 	{
 		// The intro move takes priority; a Fire call made during it waits until the intro
 		// finishes.
-		if (IsCompleted) {
+		if (IsIntroMoving) {
 			LerpCamera ();
 		} else if (IsFire) {
 			FireCameraEffect ();

@@ -56,7 +56,7 @@ public class CarHealth : MonoBehaviour {
     {
         if(PhotonNetwork.isMasterClient)
         {
-          GameObject Explosion =  PhotonNetwork.Instantiate(Emission.name, SpawnPosition.position, SpawnPosition.rotation,0);
+          PhotonNetwork.Instantiate(Emission.name, SpawnPosition.position, SpawnPosition.rotation,0);
         }
         Exploded = true;
     }

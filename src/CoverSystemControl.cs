@@ -389,8 +389,7 @@ public class CoverSystemControl : MonoBehaviour
             yield break;
         }
 
-        Quaternion newRot = Quaternion.Lerp(transform.rotation, targetRot, 8 * Time.deltaTime);
-        transform.rotation = newRot;
+        transform.rotation = Quaternion.Lerp(transform.rotation, targetRot, 8 * Time.deltaTime);
 
         yield return null;
     }

@@ -29,7 +29,7 @@ public class ExplosionDeath : MonoBehaviour {
         {
             if (hit.GetComponent<Rigidbody>())
             {
-                hit.GetComponent<Rigidbody>().AddExplosionForce(power, explosionPos, radius, upwardsModifier, (ForceMode)forcemode);
+                hit.GetComponent<Rigidbody>().AddExplosionForce(power, explosionPos, radius, upwardsModifier, forcemode);
             }
         }
     }

@@ -609,17 +609,15 @@ public class InputControl : MonoBehaviour
 			{
 				other.lookSpeed = 10;
 			}
-			Transform t = Mcamera.transform;
-			t = t.parent;
+			Transform camParent = Mcamera.transform.parent;
 
-			Vector3 lookTarget = t.position + (t.forward * other.lookDistance);
+			Vector3 lookTarget = camParent.position + (camParent.forward * other.lookDistance);
 			Quaternion lookRotation = Quaternion.LookRotation(lookTarget - transform.position);
 			// Zeroing x and z leaves a rotation that is no longer unit length; Lerp normalizes its
 			// result, so the turn stays on the yaw axis.
 			lookRotation.x = 0;
 			lookRotation.z = 0;
-			Quaternion look = Quaternion.Lerp(transform.rotation, lookRotation, Time.deltaTime * other.lookSpeed);
-			transform.rotation = look;
+			transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, Time.deltaTime * other.lookSpeed);
 
 		}
 

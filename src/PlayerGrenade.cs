@@ -36,7 +36,7 @@ public class PlayerGrenade : MonoBehaviour
                 detail.blastEffect.SetActive(true);
 
                 //get all the targets within the blast range
-                Collider[] hitColliders = Physics.OverlapSphere(transform.position, detail.damageRange, (int)detail.maskLayer);
+                Collider[] hitColliders = Physics.OverlapSphere(transform.position, detail.damageRange, detail.maskLayer);
 
 
                 foreach (Collider col in hitColliders)
@@ -44,9 +44,9 @@ public class PlayerGrenade : MonoBehaviour
 
                     if (col.GetComponent<Health>())
                     {
-                        float calc = detail.damage / Mathf.Max(1f, Vector3.Distance(transform.position, col.transform.position));
-                        print("Damage :" + calc);
-                        col.GetComponent<Health>().Takedamage(calc);
+                        float damage = detail.damage / Mathf.Max(1f, Vector3.Distance(transform.position, col.transform.position));
+                        print("Damage :" + damage);
+                        col.GetComponent<Health>().Takedamage(damage);
                 }
                 }
 

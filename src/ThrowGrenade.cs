@@ -53,9 +53,9 @@ public class ThrowGrenade : MonoBehaviour {
     }
     void Throw()
     {
-        Rigidbody temp = Instantiate(prefab, transform.position, Quaternion.identity);
-        temp.gameObject.SetActive(true);
-        temp.AddForce((Camera.main.transform.forward + Camera.main.transform.up / 10f) * 100f * range, ForceMode.Acceleration);
+        Rigidbody grenade = Instantiate(prefab, transform.position, Quaternion.identity);
+        grenade.gameObject.SetActive(true);
+        grenade.AddForce((Camera.main.transform.forward + Camera.main.transform.up / 10f) * 100f * range, ForceMode.Acceleration);
         detail.amount--;
         AddItem(0);
     }

@@ -9,7 +9,7 @@ public class UIControl : MonoBehaviour {
 
 
     AnimStates AS_Script;
-    WeaponControl WPC;
+    WeaponControl weaponControl;
 
     public Transform Crosshair;
     public Text Ammo;
@@ -22,16 +22,16 @@ public class UIControl : MonoBehaviour {
     void Awake()
     {
         AS_Script = GetComponent<AnimStates>();
-        WPC = GetComponent<WeaponControl>();
+        weaponControl = GetComponent<WeaponControl>();
     }
 
     // Update is called once per frame
     void Update () {
 
-		if(WPC.CurrentWeapon.weaponInfo != null)
+		if(weaponControl.CurrentWeapon.weaponInfo != null)
         {
-            Ammo.text = WPC.CurrentWeapon.weaponInfo.AmmoLeft.ToString();
-            Magazine.text = WPC.CurrentWeapon.weaponInfo.megazine.ToString();
+            Ammo.text = weaponControl.CurrentWeapon.weaponInfo.AmmoLeft.ToString();
+            Magazine.text = weaponControl.CurrentWeapon.weaponInfo.megazine.ToString();
         }
 
         if(AS_Script.Zooming == false)

@@ -3,7 +3,7 @@ using UnityEngine.EventSystems;
 
 public class UI_Aim : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler {
 	public CameraRig cameraRig;
-    PointerEventData myData;
+    PointerEventData pointerData;
 
 	public static bool canMouseLook = false;
 
@@ -22,24 +22,24 @@ public class UI_Aim : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHa
 
 	public void OnDrag(PointerEventData Data)
 	{
-        myData = Data;
+        pointerData = Data;
 	}
     public void OnBeginDrag(PointerEventData Data)
     {
         canMouseLook = true;
-        myData = Data;
+        pointerData = Data;
     }
     public void OnEndDrag(PointerEventData Data)
     {
-        myData = Data;
+        pointerData = Data;
         canMouseLook = false;
     }
 
     void Update()
     {
-        if (myData!=null)
+        if (pointerData!=null)
         {
-            deltaOfPointer = myData.delta;
+            deltaOfPointer = pointerData.delta;
             setMouseData(deltaOfPointer);
         }
         

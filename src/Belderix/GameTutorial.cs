@@ -45,7 +45,7 @@ namespace Belderix {
 
 		public void StartTutorial() {
             if (skipButton!=null) {
-				skipButton.onClick.AddListener(() => { SkipeTutorial(); });
+				skipButton.onClick.AddListener(() => { SkipTutorial(); });
 			}
 
 			foreach (GameObject obj in initialList) {
@@ -96,7 +96,7 @@ namespace Belderix {
 			}
 		}
 
-        void SkipeTutorial() {
+        void SkipTutorial() {
 			// On a Next step, skip calls ReachedOnPoint instead of ending the tutorial.
 			if (currentType == StepType.Next) {
 				GameController.Instance.missionHandler.ReachedOnPoint();

@@ -10,7 +10,7 @@ namespace Belderix
         [SerializeField] private Button watchVideo;
         [SerializeField] private float EndTime = 10;
         [SerializeField] private bool IsWatchVideo;
-        private float tempTime;
+        private float startTime;
         private float currentTime;
 
         void OnEnable()
@@ -32,7 +32,7 @@ namespace Belderix
         {
             // Timer restarts from zero on every enable, so re-showing the panel gives a full
             // EndTime again.
-            tempTime = Time.time;
+            startTime = Time.time;
             // Cleared here so a revive from an earlier showing cannot skip the failure check.
             IsWatchVideo = false;
             currentTime = .0f;
@@ -52,7 +52,7 @@ namespace Belderix
         {
             get
             {
-                currentTime = Time.time - tempTime;
+                currentTime = Time.time - startTime;
                 // Shows whole seconds left, e.g. EndTime 10 and 3.6 s elapsed gives 6.4, printed
                 // as "6".
                 Timer.text = (EndTime - currentTime).ToString("0");
@@ -91,9 +91,9 @@ namespace Belderix
                         // Only a successful InventoryItem reward stops the countdown; every other
                         // result leaves the timer running toward mission failure.
                         IsWatchVideo = true;
-                        var execute=GameController.Instance.inputControl.GetComponent<Health>();
-                        if (execute != null)
-                            execute.Respawn();
+                        var health=GameController.Instance.inputControl.GetComponent<Health>();
+                        if (health != null)
+                            health.Respawn();
                             // Sent on every success, even when no Health component was found.
                             AdsManager.Instance.CustomEvent(GameController.Instance.missionNo, "ReviveVideoCompleted");
 

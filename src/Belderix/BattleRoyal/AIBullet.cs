@@ -24,15 +24,15 @@ namespace Belderix.BattleRoyal
 			isHit = true;
 			// Only the first matching component takes damage, checked as AI, then Hitmark, then
 			// Health. Any other collision still stops and destroys the bullet.
-			if ((bool)col.gameObject.GetComponent<AI>())
+			if (col.gameObject.GetComponent<AI>())
 			{
 				col.gameObject.GetComponent<AI>().TakeDamage(damage);
 			}
-			else if ((bool)col.gameObject.GetComponent<Hitmark>())
+			else if (col.gameObject.GetComponent<Hitmark>())
 			{
 				col.gameObject.GetComponent<Hitmark>().HealthScript.Takedamage(damage);
 			}
-			else if ((bool)col.gameObject.GetComponent<Health>())
+			else if (col.gameObject.GetComponent<Health>())
 			{
 				col.gameObject.GetComponent<Health>().Takedamage(damage);
 			}

@@ -71,7 +71,7 @@ namespace Belderix.BattleRoyal
 				Setreload = false;
 				Invoke("AIReload", 2.5f);
 			}
-			if ((bool)GunUser.GetComponent<AI>() && (bool)GunUser.GetComponent<AI>().Target)
+			if (GunUser.GetComponent<AI>() && GunUser.GetComponent<AI>().Target)
 			{
 				// Aims 1.3 units above the target's pivot.
 				Vector3 pos = new Vector3(GunUser.GetComponent<AI>().Target.position.x, GunUser.GetComponent<AI>().Target.position.y + 1.3f, GunUser.GetComponent<AI>().Target.position.z);
@@ -81,7 +81,7 @@ namespace Belderix.BattleRoyal
 
 		public void BulletSpray()
 		{
-			if ((bool)GunUser.GetComponent<AI>())
+			if (GunUser.GetComponent<AI>())
 			{
 				// Lerp with t = 1 always gives MaxSpray, and AI users get five times that. For
 				// example, MaxSpray 2 adds up to ±5 degrees per call.

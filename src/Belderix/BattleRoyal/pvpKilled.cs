@@ -38,13 +38,13 @@ namespace Belderix.BattleRoyal
         /// Overwrites every field of this row, so a reused row shows no leftovers from an earlier
         /// kill.
         /// </summary>
-        public void Show(Data tempData)
+        public void Show(Data data)
         {
-            killer.text = tempData.killer;
-            killed.text = tempData.killed;
-            killerFlag.sprite = tempData.killerFlag;
-            killedFlag.sprite = tempData.killedFlag;
-            weapon.sprite = tempData.weapon;
+            killer.text = data.killer;
+            killed.text = data.killed;
+            killerFlag.sprite = data.killerFlag;
+            killedFlag.sprite = data.killedFlag;
+            weapon.sprite = data.weapon;
         }
 
     }

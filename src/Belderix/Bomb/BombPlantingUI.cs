@@ -34,10 +34,10 @@ namespace Belderix.Bomb
         /// <summary>
         /// The button and the bar are always shown or hidden together.
         /// </summary>
-        public void ShowUI(bool isTrue)
+        public void ShowUI(bool isShow)
         {
-            plantButton.SetActive(isTrue);
-            progressBar.SetActive(isTrue);
+            plantButton.SetActive(isShow);
+            progressBar.SetActive(isShow);
         }
     }
 }

@@ -25,7 +25,7 @@ namespace Belderix.Bomb
         [SerializeField] float hitRadius;
         [SerializeField] bool IsEnemyBomb;
 
-        private float currentTime, subtractionTime, reminderTime, tempTime;
+        private float currentTime, plantTime, remainingTime, nextBeepTime;
         private float intervalTime = 3;
 
         private void OnEnable()
@@ -56,7 +56,7 @@ namespace Belderix.Bomb
             
             bombExplosionTime = blastTime;
             blastIndicator.SetActive(true);
-            subtractionTime = Time.time;
+            plantTime = Time.time;
             isPlanted = true;
             audioSource.mute = false;
             // StopCoroutine with a freshly created enumerator does not match the running one, so
@@ -83,34 +83,34 @@ namespace Belderix.Bomb
         {
             get
             {
-                // Elapsed time counts from subtractionTime, so calling SetDetail again restarts
+                // Elapsed time counts from plantTime, so calling SetDetail again restarts
                 // the countdown.
-                currentTime = Time.time - subtractionTime;
-                reminderTime = bombExplosionTime - currentTime;
+                currentTime = Time.time - plantTime;
+                remainingTime = bombExplosionTime - currentTime;
                 if (canvasTime)
                 {
-                    GameController.Instance.gameplayUI.ShowTimerText(reminderTime);
+                    GameController.Instance.gameplayUI.ShowTimerText(remainingTime);
                 }
                 else
                 {
-                    reminderText.text = reminderTime.ToString("00") + " sec";
+                    reminderText.text = remainingTime.ToString("00") + " sec";
                 }
                 // Under 6 seconds left the fast beep plays instead, still at most once every
                 // intervalTime seconds.
-                if (reminderTime < 6)
+                if (remainingTime < 6)
                 {
-                    if (Time.time > tempTime)
+                    if (Time.time > nextBeepTime)
                     {
-                        tempTime = Time.time + intervalTime;
+                        nextBeepTime = Time.time + intervalTime;
                         if (audioSource)
                         { audioSource.PlayOneShot(fastBeepSound); }
                     }
                 }
                 else
                 {
-                    if (Time.time > tempTime)
+                    if (Time.time > nextBeepTime)
                     {
-                        tempTime = Time.time + intervalTime;
+                        nextBeepTime = Time.time + intervalTime;
                         if (audioSource)
                         { audioSource.PlayOneShot(beepSound); }
                     }

@@ -114,9 +114,9 @@ namespace Belderix.GamePlay
             Time.timeScale = 0;
             StopCoroutine(SetDetail());
         }
-        private void AnimatedData(Text tempTex, float _min, float _max)
+        private void AnimatedData(Text _text, float _min, float _max)
         {
-            showText = tempTex;
+            showText = _text;
             minNumber = _min;
             maxNumber = _max;
         }

@@ -52,7 +52,7 @@ namespace Belderix.GamePlay
             }
             SetSound();
             SoundController.Instance.PlaySound(SoundController.SoundType.PopUp);
-            sensitivitySlider.value = menuManager.SensitivityValue;
+            sensitivitySlider.value = gameData.SensitivityValue;
           
         }
         /// <summary>
@@ -74,7 +74,7 @@ namespace Belderix.GamePlay
             DeActive();
             // The slider only writes to the game data. The camera rig receives the stored
             // sensitivity here, on resume.
-            GameController.Instance.mainCamera.GetComponent<CameraRig>().SetSensitiviy(menuManager.SensitivityValue);
+            GameController.Instance.mainCamera.GetComponent<CameraRig>().SetSensitiviy(gameData.SensitivityValue);
             GameController.Instance.gameplayUI.ActiveUI(GamePlayUI.Type.Player);
         }
         public void OnReplayButtonClick()
@@ -111,7 +111,7 @@ namespace Belderix.GamePlay
         /// Every read goes to the shared GameData on Generic.Instance, so nothing is cached in this
         /// class.
         /// </summary>
-        private GameData menuManager
+        private GameData gameData
         {
             get
             {
@@ -121,19 +121,19 @@ namespace Belderix.GamePlay
 
         public void OnSensitivityValueChanged()
         {
-            menuManager.SensitivityValue = sensitivitySlider.value;
+            gameData.SensitivityValue = sensitivitySlider.value;
         }
         public void OnSoundButtonClick()
         {
-            menuManager.IsSoundOn = !menuManager.IsSoundOn;
+            gameData.IsSoundOn = !gameData.IsSoundOn;
             SetSound();
         }
         private void SetSound()
         {
-            soundImage.sprite = menuManager.getSoundIcon(menuManager.IsSoundOn);
+            soundImage.sprite = gameData.getSoundIcon(gameData.IsSoundOn);
             soundImage.SetNativeSize();
-            AudioListener.pause = !menuManager.IsSoundOn;
-            AudioListener.volume = menuManager.SoundVolume;
+            AudioListener.pause = !gameData.IsSoundOn;
+            AudioListener.volume = gameData.SoundVolume;
             SoundController.Instance.PlaySound(SoundController.SoundType.Click);
         }
     }

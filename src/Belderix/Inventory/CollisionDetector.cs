@@ -29,7 +29,7 @@ namespace Belderix.Inventory
             }
         }
 
-        void CollisionAction(GameObject actionObject, bool action)
+        void CollisionAction(GameObject actionObject, bool isEnter)
         {
             print("trigger"+ actionObject.layer);
             switch (actionObject.layer)
@@ -38,40 +38,40 @@ namespace Belderix.Inventory
                     pickUpScript = actionObject.GetComponent<PickUpItem>();
                     if (pickUpScript)
                     {
-                        pickUpScript.PickUpItemUI(action);
+                        pickUpScript.PickUpItemUI(isEnter);
                         return;
                     }
                     bombPoint = actionObject.GetComponent<BombPlantingPoint>();
                     if (bombPoint)
                     {
-                        BombPlantingController.Instance.ShowBomb(bombPoint, action);
+                        BombPlantingController.Instance.ShowBomb(bombPoint, isEnter);
                         return;
                     }
 
                     enemyBomb = actionObject.GetComponent<PlantedBombBehaviour>();
                     if (enemyBomb && !enemyBomb.isDefuse)
                     {
-                        BombPlantingController.Instance.ShowDefueBomb(enemyBomb, action);
+                        BombPlantingController.Instance.ShowDefueBomb(enemyBomb, isEnter);
                         return;
                     }
 
                     keySytem = actionObject.GetComponent<KeySystem>();
                     if (keySytem)
                     {
-                        keySytem.ShowButton(action);
+                        keySytem.ShowButton(isEnter);
                         return;
                     }
                     break;
                 case 4://trigger area
 
-                    TriggerAction trigger = action ? actionObject.GetComponent<TriggerAction>() : null;
+                    TriggerAction trigger = isEnter ? actionObject.GetComponent<TriggerAction>() : null;
                     if (trigger)
                     {
                         StartCoroutine(trigger.Apply(0.5f));
                     }
                     break;
                 case 20://Rescue
-                    rescueControl = action ? actionObject.GetComponent<HostageRescue>() : null;
+                    rescueControl = isEnter ? actionObject.GetComponent<HostageRescue>() : null;
                     if (rescueControl)
                     {
                         rescueControl.Rescue();
@@ -79,7 +79,7 @@ namespace Belderix.Inventory
                     }                  
                     break;
                 case 2: //vehicle
-                    MissionRescueVehicle missionVehicle = action ? actionObject.GetComponentInParent<MissionRescueVehicle>() : null;
+                    MissionRescueVehicle missionVehicle = isEnter ? actionObject.GetComponentInParent<MissionRescueVehicle>() : null;
                     if(missionVehicle)
                     {
                         missionVehicle.MissionComplete();

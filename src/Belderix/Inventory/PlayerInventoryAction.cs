@@ -36,9 +36,9 @@ namespace Belderix.Inventory
 
 
 
-        private void InventoryAction(InventoryType type, float amout)
+        private void InventoryAction(InventoryType type, float amount)
         {
-            print("Action :" + type.ToString() + " / " + amout.ToString());
+            print("Action :" + type.ToString() + " / " + amount.ToString());
             switch (type)
             {
                 case InventoryType.Knife:
@@ -63,17 +63,17 @@ namespace Belderix.Inventory
                     // Passes the enum's hash code, which for an enum is its underlying integer, so
                     // the weapon script must index by enum value. The amount is truncated to int,
                     // e.g. 2.9 becomes 2.
-                    GameController.Instance.inputControl.Weap_Script.InventoryAction(type.GetHashCode(), (int)amout);
+                    GameController.Instance.inputControl.Weap_Script.InventoryAction(type.GetHashCode(), (int)amount);
                     break;
 
                 case InventoryType.Grenade:
                     // Searches the children on every use; it throws if no ThrowGrenade exists
                     // under inputControl.
-                    GameController.Instance.inputControl.GetComponentInChildren<ThrowGrenade>().AddItem(amout);
+                    GameController.Instance.inputControl.GetComponentInChildren<ThrowGrenade>().AddItem(amount);
                     break;
 
                 case InventoryType.Drinks:
-                    GameController.Instance.inputControl.StaminaAdd(amout);
+                    GameController.Instance.inputControl.StaminaAdd(amount);
 
                     break;
 

@@ -53,18 +53,18 @@ public class bl_PlayerTrigger : MonoBehaviour {
     public void ShowTriggerEnemyMap()
     {
       
-        foreach(GameObject _gmobj in enemyTrigger)
+        foreach(GameObject enemyObject in enemyTrigger)
         {
             // Listed objects may have been destroyed since entering; Unity's overloaded bool check
             // skips them.
-            if (_gmobj)
+            if (enemyObject)
             {
-                if(_gmobj.GetComponent<bl_MiniMapItem>())
+                if(enemyObject.GetComponent<bl_MiniMapItem>())
                 {
-                    _gmobj.GetComponent<bl_MiniMapItem>().enabled = true;
+                    enemyObject.GetComponent<bl_MiniMapItem>().enabled = true;
                     // Only objects with an OffScreenIndicatorPoint are ever listed, so this lookup
                     // assumes that component still exists.
-                    _gmobj.GetComponent<OffScreenIndicatorPoint>().enabled = true;
+                    enemyObject.GetComponent<OffScreenIndicatorPoint>().enabled = true;
                 }
 
             }

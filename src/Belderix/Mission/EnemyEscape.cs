@@ -34,7 +34,7 @@ namespace Belderix.Mission
         [SerializeField] private Text distanceText;
         private Transform mainPlayer;
         private Transform targetPoint;
-        private float tempDistance;
+        private float targetDistance;
 
 
 
@@ -137,7 +137,7 @@ namespace Belderix.Mission
                 return IsAgentReach();
             });
             agent.isStopped = true;
-            SetWaitAnimtion();
+            SetWaitAnimation();
             yield return new WaitForSeconds(currentRoute.time);
             NextWay();
             StopCoroutine(Movement());
@@ -162,7 +162,7 @@ namespace Belderix.Mission
             IsCrouch = currentRoute.movementType == MovementType.Crouch ? true : false;
             ApplyAnimation();
         }
-        private void SetWaitAnimtion()
+        private void SetWaitAnimation()
         {
             horizontalSpeed = 0;
             IsCrouch = currentRoute.waitType == WaitType.Crouch ? true : false;
@@ -194,9 +194,9 @@ namespace Belderix.Mission
         {
             if (targetPoint != null)
             {
-                tempDistance = Vector3.Distance(transform.position, targetPoint.position);
+                targetDistance = Vector3.Distance(transform.position, targetPoint.position);
                 // The distance is whole units with two digits minimum, so 7.4 shows as "07".
-                distanceText.text = tempDistance.ToString("00");
+                distanceText.text = targetDistance.ToString("00");
                 if(mainPlayer!=null){_Canvas.transform.LookAt(mainPlayer);}
             }
         }

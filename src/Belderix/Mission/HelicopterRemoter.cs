@@ -31,8 +31,8 @@ namespace Belderix.Mission
         private float speed;
         private Animator animator;
         private bool IsDestroy;
-        private Vector3 tempPosition;
-        private Quaternion tempRotation;
+        private Vector3 goalPosition;
+        private Quaternion goalRotation;
         private ObjectHealth health;
         private void Start()
         {
@@ -69,8 +69,8 @@ namespace Belderix.Mission
             speed = takeOffSpeed;
             // The first leg is a vertical climb of takeOffDistance along the helicopter's own up
             // axis.
-            tempPosition = transform.position + transform.up * takeOffDistance;
-            tempRotation = transform.localRotation;
+            goalPosition = transform.position + transform.up * takeOffDistance;
+            goalRotation = transform.localRotation;
             yield return new WaitUntil(() =>
             {
                 return IsReached;
@@ -78,9 +78,9 @@ namespace Belderix.Mission
             if (target)
             {
                 speed = flySpeed;
-                tempPosition = target.position;
+                goalPosition = target.position;
                 // This faces the flight direction at the moment the climb ends.
-                tempRotation = Quaternion.LookRotation((target.position - transform.position).normalized);
+                goalRotation = Quaternion.LookRotation((target.position - transform.position).normalized);
                 yield return new WaitUntil(() =>
                 {
                     return IsReached;
@@ -105,14 +105,14 @@ namespace Belderix.Mission
         {
             get
             {
-                float dist = Vector3.Distance(transform.position, tempPosition);
+                float dist = Vector3.Distance(transform.position, goalPosition);
                 // The step is speed*deltaTime/dist of the remaining gap, so movement is roughly
                 // speed units per second. With dist at 0, the division gives infinity or NaN.
-                transform.position = Vector3.Lerp(transform.position, tempPosition, (Time.deltaTime * speed /dist));
-                transform.rotation = Quaternion.Slerp(transform.rotation, tempRotation, (Time.deltaTime * speed /5));
+                transform.position = Vector3.Lerp(transform.position, goalPosition, (Time.deltaTime * speed /dist));
+                transform.rotation = Quaternion.Slerp(transform.rotation, goalRotation, (Time.deltaTime * speed /5));
                 // Exact equality is reached because the lerp factor goes above 1 near the end and
                 // Lerp clamps it.
-                if (transform.position == tempPosition || IsDestroy) { return true; }
+                if (transform.position == goalPosition || IsDestroy) { return true; }
                 return false;
             }
         }

@@ -102,7 +102,7 @@ namespace Belderix.Mission {
 			SetMoveAnimation();
 			yield return new WaitUntil(()=>IsAgentReach());
 			agent.isStopped = true;
-			SetWaitAnimtion();
+			SetWaitAnimation();
 			StopCoroutine(Movement());
 		}
 		bool IsAgentReach() {
@@ -111,7 +111,7 @@ namespace Belderix.Mission {
 			if (agent.remainingDistance < (agent.stoppingDistance)+0.2f) {
 				return true;
 			} else {
-				SetDistance();
+				FaceCanvasToPlayer();
 				return false;
 			}
 		}
@@ -123,7 +123,7 @@ namespace Belderix.Mission {
 			IsCrouch = currentRoute.movementType == MovementType.Crouch ? true : false;
 			ApplyAnimation();
 		}
-		void SetWaitAnimtion() {
+		void SetWaitAnimation() {
 			horizontalSpeed = 0;
 			IsCrouch = currentRoute.waitType == WaitType.Crouch ? true : false;
 			IsCover = currentRoute.waitType == WaitType.Cover ? true : false;
@@ -150,7 +150,7 @@ namespace Belderix.Mission {
 			}
 		}
 
-		void SetDistance() {
+		void FaceCanvasToPlayer() {
         if (mainPlayer!=null) {
 				_Canvas.transform.LookAt(mainPlayer);
             }

@@ -99,12 +99,12 @@ namespace Belderix.Missions
             int enemyCount = enemy.transform.childCount;
             for (int i = 0; i < enemyCount; i++)
             {
-                Transform tempRandom = backupEnemies.transform.GetChild(Random.Range(0, backupEnemies.transform.childCount));
-                tempRandom.transform.position = enemy.transform.GetChild(i).position;
+                Transform randomEnemy = backupEnemies.transform.GetChild(Random.Range(0, backupEnemies.transform.childCount));
+                randomEnemy.transform.position = enemy.transform.GetChild(i).position;
                 enemy.transform.GetChild(i).SetParent(pickupList.transform);
-                tempRandom.SetParent(enemy.transform);
+                randomEnemy.SetParent(enemy.transform);
                 // Putting the new enemy first keeps index i + 1 pointing at the next placeholder.
-                tempRandom.SetAsFirstSibling();
+                randomEnemy.SetAsFirstSibling();
             }
         }
         /// <summary>
@@ -116,10 +116,10 @@ namespace Belderix.Missions
             if (bakupCount > 0)
             {
                 bakupCount--;
-                Transform tempRandom = backupEnemies.transform.GetChild(Random.Range(0, backupEnemies.transform.childCount));
+                Transform randomEnemy = backupEnemies.transform.GetChild(Random.Range(0, backupEnemies.transform.childCount));
                 if (bakupCount < backupList.transform.childCount)
-                    tempRandom.transform.position = backupList.transform.GetChild(bakupCount).position;
-                tempRandom.SetParent(enemy.transform);
+                    randomEnemy.transform.position = backupList.transform.GetChild(bakupCount).position;
+                randomEnemy.SetParent(enemy.transform);
             }
         }
         /// <summary>

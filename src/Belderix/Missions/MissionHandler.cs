@@ -125,12 +125,12 @@ namespace Belderix.Missions
         {
             get
             {
-                int temp = 0;
+                int count = 0;
                 foreach (Wave w in waves)
                 {
-                    temp += w.waveEnemies.Count;
+                    count += w.waveEnemies.Count;
                 }
-                return temp;
+                return count;
             }
         }
 
@@ -303,13 +303,13 @@ namespace Belderix.Missions
         {
             for (int i = 0; i < waves[currentWave].waveEnemies.Count; i++)
             {
-                GameObject g = Instantiate(waves[currentWave].enemyPrefab, waves[currentWave].waveEnemies[i].position, Quaternion.identity);
+                GameObject enemy = Instantiate(waves[currentWave].enemyPrefab, waves[currentWave].waveEnemies[i].position, Quaternion.identity);
                 // The i-th spawn point is paired with the i-th child of wayPointParent, so that
                 // parent needs at least as many children as spawns.
-                g.GetComponent<TDKAI_Brain>().waypoint = waves[currentWave].wayPointParent.GetChild(i);
-                g.GetComponent<TDKAI_Brain>().waypointParent = waves[currentWave].wayPointParent;
-                g.GetComponent<TDKAI_Brain>().SetWaypointIndex(i);
-                g.SetActive(true);
+                enemy.GetComponent<TDKAI_Brain>().waypoint = waves[currentWave].wayPointParent.GetChild(i);
+                enemy.GetComponent<TDKAI_Brain>().waypointParent = waves[currentWave].wayPointParent;
+                enemy.GetComponent<TDKAI_Brain>().SetWaypointIndex(i);
+                enemy.SetActive(true);
             }
         }
 
@@ -321,11 +321,11 @@ namespace Belderix.Missions
             camera.localRotation = playerStartTransform.localRotation;
             // The first child's world pose is saved and then restored, so zeroing the camera's
             // angles does not move it.
-            Vector3 bpos = camera.GetChild(0).position;
-            Quaternion rot = camera.GetChild(0).rotation;
+            Vector3 childPosition = camera.GetChild(0).position;
+            Quaternion childRotation = camera.GetChild(0).rotation;
             camera.transform.localEulerAngles = Vector3.zero;
-            camera.GetChild(0).position = bpos;
-            camera.GetChild(0).rotation = rot;
+            camera.GetChild(0).position = childPosition;
+            camera.GetChild(0).rotation = childRotation;
         }
 
     }

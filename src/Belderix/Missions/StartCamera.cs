@@ -20,7 +20,7 @@ namespace Belderix.Missions {
 		[Range(1, 50)]
 		[SerializeField]
 		float cameraSpeed = 2f;
-		float tempDistance;
+		float distanceToEnd;
 		bool IsControlSwitch = false;
 		bool IsReached = false;
 
@@ -57,15 +57,15 @@ namespace Belderix.Missions {
 		bool IsCameraReached() {
 			
 			demoCamera.transform.LookAt(endPoint.position);
-			tempDistance = Vector3.Distance(demoCamera.transform.position, endPoint.position);
+			distanceToEnd = Vector3.Distance(demoCamera.transform.position, endPoint.position);
 			// Dividing by the distance makes the camera travel about cameraSpeed units per second.
 			// With speed 2 at distance 20 and 60 fps, t is about 0.00167, or 0.033 units per
 			// frame.
-			demoCamera.transform.position = Vector3.Lerp(demoCamera.transform.position, endPoint.position, Time.deltaTime * cameraSpeed / tempDistance);
+			demoCamera.transform.position = Vector3.Lerp(demoCamera.transform.position, endPoint.position, Time.deltaTime * cameraSpeed / distanceToEnd);
 			
 			// Within cameraSpeed units of the end, the fade starts. IsControlSwitch stops the
 			// subscription and fade from repeating every frame.
-			if (tempDistance < cameraSpeed && !IsControlSwitch) {
+			if (distanceToEnd < cameraSpeed && !IsControlSwitch) {
 				IsControlSwitch = true;
 				ScreenFader.Switch += ScreenFader_Switch;
                 ScreenFader.Instance.Fade(0);

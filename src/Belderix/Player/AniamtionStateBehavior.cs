@@ -20,7 +20,7 @@ namespace Belderix.Player
             AnimationAction(false);
         }
 
-        void AnimationAction(bool has)
+        void AnimationAction(bool isActive)
         {
             switch (animationType)
             {
@@ -28,7 +28,7 @@ namespace Belderix.Player
                     Debug.Log("I am here");
                     if(GameController.Instance.ivAction)
                     {
-                        GameController.Instance.ivAction.OnPlayerDrinkModel(has);
+                        GameController.Instance.ivAction.OnPlayerDrinkModel(isActive);
                     }
                     break;
                 default:

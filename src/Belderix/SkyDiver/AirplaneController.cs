@@ -61,7 +61,7 @@ namespace Belderix.SkyDiver
         private Vector3 targetDir;
         private Vector3 newDir;
         private Quaternion lookRotation;
-        private float tempTime = 0f;
+        private float lerpStep = 0f;
         private float distance = 0f;
         private bool isDone = false;
 
@@ -104,9 +104,9 @@ namespace Belderix.SkyDiver
                         // Dividing the step by the remaining distance makes the lerp move about
                         // speed * deltaTime units per tick, e.g. speed 6, deltaTime 0.02 and
                         // distance 12 give a factor of 0.01, which is 0.12 units.
-                        tempTime = (Time.deltaTime * speed) / distance;
+                        lerpStep = (Time.deltaTime * speed) / distance;
 
-                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, tempTime);
+                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, lerpStep);
                         // RunWay and Fly stop at 1 unit because the lerp only approaches the goal
                         // and never lands exactly on it.
                         if (distance <= 1)
@@ -120,10 +120,10 @@ namespace Belderix.SkyDiver
                 case States.Up:
                     {
                         distance = Vector3.Distance(transform.localPosition, upPosition);
-                        tempTime = (Time.deltaTime * speed) / distance;
+                        lerpStep = (Time.deltaTime * speed) / distance;
 
-                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, tempTime);
-                        transform.localRotation = Quaternion.Lerp(transform.localRotation, lookRotation, tempTime);
+                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, lerpStep);
+                        transform.localRotation = Quaternion.Lerp(transform.localRotation, lookRotation, lerpStep);
                         // isDone keeps the fader handler from being subscribed again on each tick
                         // while the plane stays within flyingHeight.
                         if (distance <= flyingHeight && !isDone)
@@ -139,10 +139,10 @@ namespace Belderix.SkyDiver
                 case States.Fly:
                     {
                         distance = Vector3.Distance(transform.localPosition, flyPosition);
-                        tempTime = (Time.deltaTime * speed) / distance;
+                        lerpStep = (Time.deltaTime * speed) / distance;
 
-                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, tempTime);
-                        transform.localRotation = Quaternion.Lerp(transform.localRotation, lookRotation, tempTime);
+                        transform.localPosition = Vector3.Lerp(transform.localPosition, endPos, lerpStep);
+                        transform.localRotation = Quaternion.Lerp(transform.localRotation, lookRotation, lerpStep);
                         if (distance <= 1)
                         {
                             endPos = targetPoint.localPosition;
@@ -157,9 +157,9 @@ namespace Belderix.SkyDiver
                         distance = Vector3.Distance(transform.localPosition, targetPoint.localPosition);
                         // When the distance reaches zero this divides by zero, which is why the
                         // exit check at 1 unit must come first in practice.
-                        tempTime = (Time.deltaTime * speed) / distance;
+                        lerpStep = (Time.deltaTime * speed) / distance;
 
-                        transform.localPosition = Vector3.Lerp(transform.localPosition, targetPoint.localPosition, tempTime);
+                        transform.localPosition = Vector3.Lerp(transform.localPosition, targetPoint.localPosition, lerpStep);
                         if (distance <= 1)
                         {
                             isStart = false;
@@ -225,21 +225,21 @@ namespace Belderix.SkyDiver
                 {
                     // The line renderer needs at least two children; GetChild throws if there are
                     // fewer, before the null checks are reached.
-                    GameObject g = lineRenderer.transform.GetChild(0).gameObject;
-                    GameObject g1 = lineRenderer.transform.GetChild(1).gameObject;
+                    GameObject startMarker = lineRenderer.transform.GetChild(0).gameObject;
+                    GameObject endMarker = lineRenderer.transform.GetChild(1).gameObject;
 
-                    if (g)
+                    if (startMarker)
                     {
                         // The end markers keep their own height and take only x and z from the
                         // points, so the line lies on the ground.
-                        g.transform.position = new Vector3(startPoint.position.x, g.transform.position.y, startPoint.position.z);
-                        lineRenderer.SetPosition(0, g.transform.position);
+                        startMarker.transform.position = new Vector3(startPoint.position.x, startMarker.transform.position.y, startPoint.position.z);
+                        lineRenderer.SetPosition(0, startMarker.transform.position);
                     }
 
-                    if (g1)
+                    if (endMarker)
                     {
-                        g1.transform.position = new Vector3(targetPoint.position.x, g1.transform.position.y, targetPoint.position.z);
-                        lineRenderer.SetPosition(1, g1.transform.position);
+                        endMarker.transform.position = new Vector3(targetPoint.position.x, endMarker.transform.position.y, targetPoint.position.z);
+                        lineRenderer.SetPosition(1, endMarker.transform.position);
                     }
                 }
                 lineRenderer.gameObject.SetActive(show);
