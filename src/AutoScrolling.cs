@@ -8,12 +8,12 @@ public class AutoScrolling : MonoBehaviour
 
     public int count;
 
-    float k;
+    float targetValue;
 
     bool ButtonClicked;
     public bool IsAutoScroll;
     public float scrollsteps;
-    private float n;
+    private float gapCount;
     public float slideDelay;
     private float ScrollSteps;
     private int index = 1;
@@ -22,8 +22,8 @@ public class AutoScrolling : MonoBehaviour
     {
         // Treats the carousel as count - 1 equal gaps. With count 5, each step is 0.25 plus the
         // extra scrollsteps, clamped into 0..1. A count of 1 divides by zero.
-        n = count - 1;
-        ScrollSteps = (1 / n) + scrollsteps;
+        gapCount = count - 1;
+        ScrollSteps = (1 / gapCount) + scrollsteps;
         if (IsAutoScroll == true)
         {
             Invoke("AutoNext", slideDelay);
@@ -34,8 +34,8 @@ public class AutoScrolling : MonoBehaviour
     {
         if (ButtonClicked == true)
         {
-            // Eases a tenth of the remaining distance each frame toward the target k.
-            ScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(ScrollBar.GetComponent<Scrollbar>().value, k, 0.1f);
+            // Eases a tenth of the remaining distance each frame toward targetValue.
+            ScrollBar.GetComponent<Scrollbar>().value = Mathf.Lerp(ScrollBar.GetComponent<Scrollbar>().value, targetValue, 0.1f);
         }
     }
 
@@ -77,13 +77,13 @@ public class AutoScrolling : MonoBehaviour
 
     public void NextButton()
     {
-        k = Mathf.Clamp01(k + ScrollSteps);
+        targetValue = Mathf.Clamp01(targetValue + ScrollSteps);
         ButtonClicked = true;
     }
 
     public void PreviousButton()
     {
-        k = Mathf.Clamp01(k - ScrollSteps);
+        targetValue = Mathf.Clamp01(targetValue - ScrollSteps);
         ButtonClicked = true;
     }
 
@@ -91,6 +91,6 @@ public class AutoScrolling : MonoBehaviour
     {
         ButtonClicked = false;
         // After a drag, the next step starts from wherever the user left the scrollbar.
-        k = Mathf.Clamp01(ScrollBar.GetComponent<Scrollbar>().value);
+        targetValue = Mathf.Clamp01(ScrollBar.GetComponent<Scrollbar>().value);
     }
 }

@@ -71,18 +71,18 @@ public class CheckDailyBonuns : MonoBehaviour
     /// </summary>
     public int CurrentGiftStatus()
     {
-        int Value = PlayerPrefs.GetInt("CurrentGiftCollected", 0);
-        print("current gift status is : " + Value);
-        return Value;
+        int giftsCollected = PlayerPrefs.GetInt("CurrentGiftCollected", 0);
+        print("current gift status is : " + giftsCollected);
+        return giftsCollected;
     }
 
     public void RewardCollected(DailyBonusReward.RewardType reward)
     {
         PlayerPrefs.SetInt("HasLogin", 0);
-        // Value is the count before this collection. When it reads 8, 9 is stored and then
+        // giftsCollected is the count before this collection. When it reads 8, 9 is stored and then
         // replaced by 0.
-        int Value = PlayerPrefs.GetInt("CurrentGiftCollected", 0);
-        PlayerPrefs.SetInt("CurrentGiftCollected", Value + 1);
+        int giftsCollected = PlayerPrefs.GetInt("CurrentGiftCollected", 0);
+        PlayerPrefs.SetInt("CurrentGiftCollected", giftsCollected + 1);
         switch (reward)
         {
             case DailyBonusReward.RewardType.Cash:
@@ -111,7 +111,7 @@ public class CheckDailyBonuns : MonoBehaviour
                 Generic.Instance.ivDetail.getCurrentDetail(Belderix.Enum.InventoryType.AWP48).Purchased();
                 break;
         }
-        if(Value >= 8)
+        if(giftsCollected >= 8)
         {
             PlayerPrefs.SetInt("CurrentGiftCollected", 0);
         }
@@ -120,7 +120,6 @@ public class CheckDailyBonuns : MonoBehaviour
     }
 	public void ResetTime()
 	{
-		System.DateTime Today = System.DateTime.Now;
-		PlayerPrefs.SetString("LoginDayTime", Today.ToString());
+		PlayerPrefs.SetString("LoginDayTime", System.DateTime.Now.ToString());
 	}
 }

@@ -1370,10 +1370,10 @@ public class CustomCharacter : MonoBehaviour {
     /// </summary>
     private int GetRandomNumber(int min, int max, int notAllow)
     {
-        int locNumber = Random.Range(min, max);
-        while (locNumber == notAllow)
-            locNumber = Random.Range(min, max);
-        return locNumber;
+        int randomNumber = Random.Range(min, max);
+        while (randomNumber == notAllow)
+            randomNumber = Random.Range(min, max);
+        return randomNumber;
     }
 
     /// <summary>

@@ -186,42 +186,42 @@ public class CustomCharacterUI : MonoBehaviour
             Generic.Instance.AddSKU(group.sku);
             foreach (var item in group.items)
             {
-                CustomItem temp = Instantiate(prefab, prefabCanvas.transform);
-                temp.Show(item);
-                temp.gameObject.name = @group.type.ToString()+item.Name;
-                temp.transform.localScale = Vector3.one;
+                CustomItem customItem = Instantiate(prefab, prefabCanvas.transform);
+                customItem.Show(item);
+                customItem.gameObject.name = @group.type.ToString()+item.Name;
+                customItem.transform.localScale = Vector3.one;
                 // Items start hidden and appear only when their group's tab is selected.
-                temp.gameObject.SetActive(false);
-                group.UIList.Add(temp);
-                temp.ItemButton.onClick.RemoveAllListeners();
-                // These lambdas capture this iteration's group, item and temp. The first listener
+                customItem.gameObject.SetActive(false);
+                group.UIList.Add(customItem);
+                customItem.ItemButton.onClick.RemoveAllListeners();
+                // These lambdas capture this iteration's group, item and customItem. The first listener
                 // moves the highlight and the second applies the choice to the character.
-                temp.ItemButton.onClick.AddListener(() =>
+                customItem.ItemButton.onClick.AddListener(() =>
                 {
-                    group.OnItemClick(temp); 
+                    group.OnItemClick(customItem); 
                 });
                 switch(group.type)
                 {
                     case Customization.GroupType.Face:
-                        temp.ItemButton.onClick.AddListener(() =>
+                        customItem.ItemButton.onClick.AddListener(() =>
                         {
                             character.CheckFace(item.Id, group.IsPurchased);
                         });
                         break;
                     case Customization.GroupType.Top:
-                        temp.ItemButton.onClick.AddListener(() =>
+                        customItem.ItemButton.onClick.AddListener(() =>
                         {
                             character.CheckTop(item.Id, group.IsPurchased);
                         });
                         break;
                     case Customization.GroupType.Bottom:
-                        temp.ItemButton.onClick.AddListener(() =>
+                        customItem.ItemButton.onClick.AddListener(() =>
                         {
                             character.CheckBottom(item.Id, group.IsPurchased);
                         });
                         break;
                     case Customization.GroupType.Attachment:
-                        temp.ItemButton.onClick.AddListener(() =>
+                        customItem.ItemButton.onClick.AddListener(() =>
                         {
                             character.CheckAttachments(item.Id, group.IsPurchased);
                         });

@@ -11,12 +11,13 @@ public class DailyBonusUiController : MonoBehaviour {
 
     public AudioClip CoinSound;
     AudioSource audioSource;
-    int _id;
+    int dayIndex;
    
 
     /// <summary>
-    /// Every day starts locked, then the first val days are shown as collected. A val of 0, or at
-    /// least the number of days, leaves all locked. For example, val 3 unlocks days 1 to 3.
+    /// Every day starts locked, then the first collectedDays days are shown as collected. A
+    /// collectedDays of 0, or at least the number of days, leaves all locked. For example,
+    /// collectedDays 3 unlocks days 1 to 3.
     /// </summary>
     private void Awake()
     {
@@ -24,15 +25,15 @@ public class DailyBonusUiController : MonoBehaviour {
        
         if (refCheckDailyBonus != null)
         {
-            int val = refCheckDailyBonus.CurrentGiftStatus();
-            print("Value :"+val);
+            int collectedDays = refCheckDailyBonus.CurrentGiftStatus();
+            print("Value :"+collectedDays);
             for (int i = 0; i < rewardDays.Count; i++)
             {
                 rewardDays[i].Locked();
             }
-            if (val != 0 && val < rewardDays.Count)
+            if (collectedDays != 0 && collectedDays < rewardDays.Count)
             {
-                for (int i = 0; i < val; i++)
+                for (int i = 0; i < collectedDays; i++)
                 {
                     rewardDays[i].Unlocked();
                 }
@@ -54,36 +55,36 @@ public class DailyBonusUiController : MonoBehaviour {
     /// </summary>
     public void RewardCollected_Day(int day)
     {
-        _id = day - 1;
-        refCheckDailyBonus.RewardCollected(rewardDays[_id].rewardType);
-        rewardDays[_id].Unlocked();
-        ShowCoins_Effect_And_Sound(_id);
+        dayIndex = day - 1;
+        refCheckDailyBonus.RewardCollected(rewardDays[dayIndex].rewardType);
+        rewardDays[dayIndex].Unlocked();
+        ShowCoins_Effect_And_Sound(dayIndex);
     }
 
     public void ShowCoins_Effect_And_Sound(int id)
     {
-        GameObject temp = Instantiate(CoinsEffect ,transform.position ,Quaternion.identity);
+        GameObject effect = Instantiate(CoinsEffect ,transform.position ,Quaternion.identity);
         // The effect is parented to the tile's button, so it moves with it, and it is destroyed
         // after 1 s.
-        temp.transform.parent = rewardDays[id].button.transform;
-        temp.transform.position = rewardDays[id].button.transform.position;
-        temp.transform.eulerAngles = new Vector3(0, -180f, 0);
+        effect.transform.parent = rewardDays[id].button.transform;
+        effect.transform.position = rewardDays[id].button.transform.position;
+        effect.transform.eulerAngles = new Vector3(0, -180f, 0);
         audioSource.PlayOneShot(CoinSound);
         print("particle has been shown");
         if(AdsManager.Instance)
         {
-            AdsManager.Instance.SetEventWithParam("Daily Bonus", "Completed", _id);
+            AdsManager.Instance.SetEventWithParam("Daily Bonus", "Completed", dayIndex);
         }
-        Destroy(temp, 1f);
+        Destroy(effect, 1f);
     }
     public void ActiveRewardImage()
     {
-        int val = refCheckDailyBonus.CurrentGiftStatus();
+        int collectedDays = refCheckDailyBonus.CurrentGiftStatus();
         // For example, 3 collected highlights the fourth tile. Past the last tile, nothing is
         // highlighted.
-        if (val < rewardDays.Count)
+        if (collectedDays < rewardDays.Count)
         {
-            rewardDays[val].Selected();
+            rewardDays[collectedDays].Selected();
         }
     }
 }

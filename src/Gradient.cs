@@ -16,15 +16,15 @@ public class  Gradient : BaseMeshEffect
             return;
         }
 
-        List<UIVertex> vertexs = new List<UIVertex>();
-        helper.GetUIVertexStream(vertexs);
+        List<UIVertex> vertices = new List<UIVertex>();
+        helper.GetUIVertexStream(vertices);
 
-        float bottomY = vertexs[0].position.y;
-        float topY = vertexs[0].position.y;
+        float bottomY = vertices[0].position.y;
+        float topY = vertices[0].position.y;
 
-        for(int i = 1; i < vertexs.Count; i ++)
+        for(int i = 1; i < vertices.Count; i ++)
         {
-            float y = vertexs[i].position.y;
+            float y = vertices[i].position.y;
             if(y > topY)
             {
                 topY = y;

@@ -9,7 +9,7 @@ public class LevelBtnAnimationController : MonoBehaviour
     {
         StartCoroutine(decreaseOpacity());
     }
-    IEnumerator increasEOpacity()
+    IEnumerator increaseOpacity()
     {
         Color col = GetComponent<Image>().color;
         while (col.a != 1)
@@ -32,7 +32,7 @@ public class LevelBtnAnimationController : MonoBehaviour
             yield return null;
 
         }
-        StartCoroutine(increasEOpacity());
+        StartCoroutine(increaseOpacity());
     }
 
 

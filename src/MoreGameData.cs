@@ -128,10 +128,10 @@ public class MoreGameData : MonoBehaviour
             MoreGamesPanel[index].onClick.AddListener(() => { OpenUrl(PlayStoreLinkSelected[index]); });
         }
     }
-    IEnumerator GetGameIcons(string URL,int index)
+    IEnumerator GetGameIcons(string iconUrl,int index)
     {
         Texture2D tex = new Texture2D(1, 1);
-        WWW www = new WWW(URL);
+        WWW www = new WWW(iconUrl);
         yield return www;
         www.LoadImageIntoTexture(tex);
         www.Dispose();
@@ -140,11 +140,11 @@ public class MoreGameData : MonoBehaviour
         Icons[index] = tex;
       
     }
-    IEnumerator GetGameScreenShot(string URL, int index)
+    IEnumerator GetGameScreenShot(string screenshotUrl, int index)
     {
 
         Texture2D tex = new Texture2D(1, 1);
-        WWW www = new WWW(URL);
+        WWW www = new WWW(screenshotUrl);
         yield return www;
         www.LoadImageIntoTexture(tex);
         www.Dispose();
@@ -181,21 +181,21 @@ public class MoreGameData : MonoBehaviour
         get
         {
             gameIndex = UnityEngine.Random.Range(0, ElementLength);
-            int num = 0;
+            int matchCount = 0;
             if (this.GameName[this.gameIndex] != null)
             {
-                char[] array = Application.productName.ToCharArray();
-                char[] array2 = this.GameName[this.gameIndex].ToCharArray();
-                for (int i = 0; i < array.Length; i++)
+                char[] productNameChars = Application.productName.ToCharArray();
+                char[] gameNameChars = this.GameName[this.gameIndex].ToCharArray();
+                for (int i = 0; i < productNameChars.Length; i++)
                 {
-                    if (i < array2.Length && array2[i] == array[i])
+                    if (i < gameNameChars.Length && gameNameChars[i] == productNameChars[i])
                     {
-                        num++;
+                        matchCount++;
                     }
                 }
             }
-            MonoBehaviour.print("math Count :" + num);
-            return num;
+            MonoBehaviour.print("math Count :" + matchCount);
+            return matchCount;
         }
     }
     public Belderix.MoreGames_Loading.Data LoadingData {
@@ -203,8 +203,8 @@ public class MoreGameData : MonoBehaviour
             Belderix.MoreGames_Loading.Data result = new Belderix.MoreGames_Loading.Data();
             result.account = AccountTitle;
             result.title = GameName[gameIndex];
-            result.icon = Sprite.Create(Icons[gameIndex], new Rect(0, 0, (float)Icons[gameIndex].width, (float)Icons[gameIndex].height), new Vector2(0, 0), 100);
-            result.splash = Sprite.Create(ScreenShots_Saved[gameIndex], new Rect(0, 0, (float)ScreenShots_Saved[gameIndex].width, (float)ScreenShots_Saved[gameIndex].height), new Vector2(0, 0), 100);
+            result.icon = Sprite.Create(Icons[gameIndex], new Rect(0, 0, Icons[gameIndex].width, Icons[gameIndex].height), new Vector2(0, 0), 100);
+            result.splash = Sprite.Create(ScreenShots_Saved[gameIndex], new Rect(0, 0, ScreenShots_Saved[gameIndex].width, ScreenShots_Saved[gameIndex].height), new Vector2(0, 0), 100);
             result.downnloadLink = PlayStoreLink[gameIndex];
             // Scales a 0-5 rating to a 0-1 fill, e.g. "4.5" becomes 0.9. Invariant culture makes
             // "4.5" parse on any device locale.

@@ -32,9 +32,9 @@ public class ReadData : MonoBehaviour
     private int count;
 
     public Texture2D tex;
-    private int counter1;
+    private int selectedIndex;
     private int counter2;
-    int number;
+    int gameIndex;
 
     private IEnumerator Start()
     {
@@ -131,25 +131,24 @@ public class ReadData : MonoBehaviour
     /// </summary>
     void RandomTitle()
     {
-        if (counter1 > Game.Count - 1)
+        if (selectedIndex > Game.Count - 1)
             return;
 
-        if (!isAllReadyAddedTitle(number))
+        if (!isAllReadyAddedTitle(gameIndex))
         {
-            GameScreenshotSelected[counter1] = GameScreenshot[number];
-            PlayStoreLinkSelected[counter1] = PlayStoreLink[number];
+            GameScreenshotSelected[selectedIndex] = GameScreenshot[gameIndex];
+            PlayStoreLinkSelected[selectedIndex] = PlayStoreLink[gameIndex];
 
-            counter1++;
-            number++;
+            selectedIndex++;
+            gameIndex++;
         }
 
         RandomTitle();
     }
 
-    bool isAllReadyAddedTitle(int number)
+    bool isAllReadyAddedTitle(int index)
     {
 
-        bool IsAdded = false;
-        return IsAdded;
+        return false;
     }
 }

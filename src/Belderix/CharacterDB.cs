@@ -80,13 +80,13 @@ namespace Belderix
         /// </summary>
         string getRandomName()
         {
-            string names = namesList[0];
-            while(currentNameList.Contains(names))
+            string randomName = namesList[0];
+            while(currentNameList.Contains(randomName))
             {
-                names = namesList[Random.Range(0, namesList.Length)];
+                randomName = namesList[Random.Range(0, namesList.Length)];
             }
-            currentNameList.Add(names);
-            return names;
+            currentNameList.Add(randomName);
+            return randomName;
         }
 
         /// <summary>
@@ -109,9 +109,9 @@ namespace Belderix
         {
             // Same spawn as above, but the pickup is filled with the given items and uses
             // ModelType.None.
-            var weapon = Instantiate(pickUpItemPrefab, WorldPosition, pickUpItemPrefab.transform.rotation);
-            weapon.SetPickUpItem(itemsList , PickUpItem.ModelType.None);
-            return weapon;
+            var pickUpItem = Instantiate(pickUpItemPrefab, WorldPosition, pickUpItemPrefab.transform.rotation);
+            pickUpItem.SetPickUpItem(itemsList , PickUpItem.ModelType.None);
+            return pickUpItem;
         }
         #endregion
     }

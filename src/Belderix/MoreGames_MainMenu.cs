@@ -53,7 +53,7 @@ namespace Belderix
             currentGame.transform.localScale = Vector3.one;
             currentGame.myData.name = Name;
             Debug.Log( Icon);
-            currentGame.myData.sprite = Sprite.Create(Icon, new Rect(0, 0, (float)Icon.width, (float)Icon.height), new Vector2(0, 0), 100);
+            currentGame.myData.sprite = Sprite.Create(Icon, new Rect(0, 0, Icon.width, Icon.height), new Vector2(0, 0), 100);
             currentGame.myData.path = Link;
             currentGame.SetDetail();
             currentGame.name = Name;

@@ -41,9 +41,9 @@ namespace Belderix {
 					details.purchased = true;
 					PlayerPrefs.SetInt(details.type.ToString(), 1);
 				}
-				foreach (GameObject obj in tutorialUI.masks) {
-					if (obj) {
-						obj.SetActive(true);
+				foreach (GameObject mask in tutorialUI.masks) {
+					if (mask) {
+						mask.SetActive(true);
 					}
 				}
 			}
@@ -55,9 +55,9 @@ namespace Belderix {
 			if (mission == Generic.Instance.gameData.SelectedMission.No) {
 				IsCompleted = true;
 				PlayerPrefs.SetInt("WeaponTutorail"+mission.ToString(), 1);
-				foreach (GameObject obj in tutorialUI.masks) {
-					if (obj) {
-						obj.SetActive(false);
+				foreach (GameObject mask in tutorialUI.masks) {
+					if (mask) {
+						mask.SetActive(false);
 					}
 				}
 			}

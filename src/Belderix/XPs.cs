@@ -17,8 +17,8 @@ namespace Belderix
         private Text count, countUpdate;
         [SerializeField]
         private GameObject countParticle, updateAnimObj;
-        private int tempCount;
-        private Vector3 tempStart, tempEnd;
+        private int cachedAmount;
+        private Vector3 animStart, animEnd;
 
         [SerializeField, Range(0.1f, 2)]
         private float speed = 0.5f;
@@ -29,13 +29,13 @@ namespace Belderix
         private Text noText;
         [SerializeField]
         private Image progressFiller;
-        private int _number;
+        private int _level;
 
         // on start
         private void Start()
         {
             MainMenuController.Instance._XPs = this;
-            tempEnd = updateAnimObj.transform.position;
+            animEnd = updateAnimObj.transform.position;
             int countNumber = this.NO;
 
             count.text = Amount.ToString("00");
@@ -52,17 +52,17 @@ namespace Belderix
             // saved key, the value is 5.
             get
             {
-                if (tempCount.Equals(0))
+                if (cachedAmount.Equals(0))
                 {
-                    tempCount = PlayerPrefs.GetInt("GameXP", 5); 
+                    cachedAmount = PlayerPrefs.GetInt("GameXP", 5); 
                 }
-                return tempCount;
+                return cachedAmount;
             }
             // Adds to the total instead of replacing it: assigning 10 when 20 is stored gives 30.
             set
             {
-                tempCount = Amount + value;
-                PlayerPrefs.SetInt("GameXP", tempCount);
+                cachedAmount = Amount + value;
+                PlayerPrefs.SetInt("GameXP", cachedAmount);
             }
         }
 
@@ -75,8 +75,8 @@ namespace Belderix
             countUpdate.text = "+ " + value.ToString("00");
             // The gain animation starts from the current pointer position converted to world space
             // at depth 0.
-            tempStart = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
-            print("Postion " + tempStart);
+            animStart = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0));
+            print("Postion " + animStart);
             this.Amount = value;
             StopCoroutine("UpdateXpAnimation");
             StartCoroutine("UpdateXpAnimation");
@@ -97,8 +97,8 @@ namespace Belderix
         private IEnumerator UpdateXpAnimation()
         {
             updateAnimObj.SetActive(true);
-            updateAnimObj.transform.position = tempStart;
-            LeanTween.move(updateAnimObj, tempEnd, speed);
+            updateAnimObj.transform.position = animStart;
+            LeanTween.move(updateAnimObj, animEnd, speed);
 
             yield return new WaitForSeconds(speed);
             countUpdate.gameObject.SetActive(false);
@@ -136,19 +136,19 @@ namespace Belderix
             {
                 // Zero counts as not loaded and triggers a re-read. Each read also refreshes
                 // noText.
-                if (_number.Equals(0))
+                if (_level.Equals(0))
                 {
-                    _number = PlayerPrefs.GetInt("GameLevel", 0); ;
+                    _level = PlayerPrefs.GetInt("GameLevel", 0); ;
                 }
-                noText.text = _number.ToString();
-                return _number;
+                noText.text = _level.ToString();
+                return _level;
             }
             // Adds to the level: NO = 1 raises it by one.
             set
             {
-                _number += value;
-                noText.text = _number.ToString();
-                PlayerPrefs.SetInt("GameLevel", _number);
+                _level += value;
+                noText.text = _level.ToString();
+                PlayerPrefs.SetInt("GameLevel", _level);
             }
         }
         /// <summary>
@@ -159,8 +159,8 @@ namespace Belderix
             // Reaching the threshold sets XP to 0 and raises the level by one, discarding any
             // excess: 250 XP at level 1 becomes 0, not 26. At level 0 the threshold is 0, so the
             // first check always moves a new player to level 1.
-            int Tempvalue = this.getXP(this.NO);
-            if (Amount >= Tempvalue)
+            int requiredXp = this.getXP(this.NO);
+            if (Amount >= requiredXp)
             {
                 print("Update Level");
                 Reset();
@@ -171,10 +171,10 @@ namespace Belderix
             else
             {
                 // Progress toward the threshold: 112 of 224 fills half the bar.
-                progressFiller.fillAmount = (float)Amount / (float)Tempvalue;
+                progressFiller.fillAmount = (float)Amount / requiredXp;
                 print("Update Xps");
             }
-            AdsManager.Instance.SetEventWithParam("Level", "NO", _number);
+            AdsManager.Instance.SetEventWithParam("Level", "NO", _level);
             AdsManager.Instance.SetEventWithParam("XP", "Count", Amount);
         }
     }

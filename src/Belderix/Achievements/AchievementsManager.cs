@@ -27,8 +27,8 @@ namespace Belderix.Achievements
 
         [HideInInspector] public AchievementsUI ui;
 
-        private int tempCompleted;
-        private int tempCollected;
+        private int completedCount;
+        private int collectedCount;
         private int maxItems;
 
         #endregion
@@ -64,26 +64,26 @@ namespace Belderix.Achievements
 
         public int CompletedCount
         {
-            get { return tempCompleted; }
+            get { return completedCount; }
             set
             {
-                tempCompleted = value;
+                completedCount = value;
                 if (ui)
                 {
-                    ui.ShowCompleted(tempCompleted);
+                    ui.ShowCompleted(completedCount);
                 }
             }
         }
 
         public int CollectedCount
         {
-            get { return tempCollected; }
+            get { return collectedCount; }
             set
             {
-                tempCollected = value;
+                collectedCount = value;
                 if (ui)
                 {
-                    ui.ShowCollected(tempCollected, maxItems);
+                    ui.ShowCollected(collectedCount, maxItems);
                 }
             }
         }
@@ -126,14 +126,14 @@ namespace Belderix.Achievements
         {
             get
             {
-                List<ItemValue> tempValues = new List<ItemValue>();
+                List<ItemValue> values = new List<ItemValue>();
 
                 foreach (var item in data.gameAchievements)
                 {
-                    tempValues.Add(item.values);
+                    values.Add(item.values);
                 }
 
-                return tempValues;
+                return values;
             }
             set
             {
@@ -174,11 +174,11 @@ namespace Belderix.Achievements
                         // instantiate to the correct canvas, which the ads manager holds
                         if (AdsManager.Instance)
                         {
-                            var obj = Instantiate(unlockMessagePrefab, AdsManager.Instance.CanvasObj.transform);
-                            obj.transform.localScale = Vector3.one;
-                            obj.transform.SetAsLastSibling();
+                            var unlockMessage = Instantiate(unlockMessagePrefab, AdsManager.Instance.CanvasObj.transform);
+                            unlockMessage.transform.localScale = Vector3.one;
+                            unlockMessage.transform.SetAsLastSibling();
 
-                            obj.Show(item.Title, item.icon, "Achievement Unlocked");
+                            unlockMessage.Show(item.Title, item.icon, "Achievement Unlocked");
                         }
                         CompletedCount++;
                     }
@@ -211,12 +211,12 @@ namespace Belderix.Achievements
 
         public ItemValue PlayerPrefGetValue(ItemData _item)
         {
-            ItemValue tempValue = new ItemValue();
-            tempValue.current = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Value", 0);
-            tempValue.isCompleted = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Completed", 0) == 0 ? false : true;
-            tempValue.isRewadCollect = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Collected", 0) == 0 ? false : true;
+            ItemValue itemValue = new ItemValue();
+            itemValue.current = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Value", 0);
+            itemValue.isCompleted = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Completed", 0) == 0 ? false : true;
+            itemValue.isRewadCollect = PlayerPrefs.GetInt("Ach" + _item.type.ToString() + "Collected", 0) == 0 ? false : true;
 
-            return tempValue;
+            return itemValue;
         }
 
         /// <summary>

@@ -50,10 +50,10 @@ namespace Belderix.Achievements
             {
                 foreach (var item in AchievementsManager.Instance.data.gameAchievements)
                 {
-                    var obj = Instantiate(itemPrefab, uiGroup);
-                    obj.SetData(item);
-                    obj.gameObject.transform.localScale = Vector3.one;
-                    obj.gameObject.SetActive(true);
+                    var itemUI = Instantiate(itemPrefab, uiGroup);
+                    itemUI.SetData(item);
+                    itemUI.gameObject.transform.localScale = Vector3.one;
+                    itemUI.gameObject.SetActive(true);
                 }
                 AchievementsManager.Instance.ShowStartDetail(this);
             }
@@ -76,7 +76,7 @@ namespace Belderix.Achievements
 
         public void ShowCollected(int no, int max)
         {
-            filler.fillAmount = (float) no / (float) max;
+            filler.fillAmount = (float) no / max;
             // "00" pads to two digits, e.g. 3 and 12 show as "03 / 12".
             ratioText.text    = no.ToString("00") + " / " + max.ToString("00");
         }

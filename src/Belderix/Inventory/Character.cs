@@ -126,11 +126,11 @@ namespace Belderix.Inventory
             }
         }
 
-        public void ShowItem(bool isTrue)
+        public void ShowItem(bool isActive)
         {
             foreach (var item in itemsList)
             {
-                item.gameObject.SetActive(isTrue);
+                item.gameObject.SetActive(isActive);
             }
         }
 

@@ -19,14 +19,14 @@ namespace Belderix.Inventory
             PlayerPref(true);
         }       
 
-        public void PickItem(InventoryType type, float ammount)
+        public void PickItem(InventoryType type, float amount)
         {
             Details detail = getCurrentDetail(type);
 
             if (detail != null)
             {
                 detail.picked = true;
-                detail.amount += ammount;
+                detail.amount += amount;
                 if (detail.inventoryItem)
                 {
                     var _button = detail.inventoryItem.GetComponent<UnityEngine.UI.Button>();
@@ -55,7 +55,7 @@ namespace Belderix.Inventory
             }
         }
 
-        public void UseItem(InventoryType type, float ammount)
+        public void UseItem(InventoryType type, float amount)
         {
             Details detail = getCurrentDetail(type);
             if (detail != null)

@@ -82,9 +82,9 @@ namespace Belderix.Inventory
 			return itemDetail.detail;
 		}
 
-		public void SetDetail( Details parameter)
+		public void SetDetail( Details detail)
 		{
-			itemDetail.detail = parameter;
+			itemDetail.detail = detail;
 			itemDetail.SetDetail ();
 		}
 		public void UpdateDetail()
@@ -94,9 +94,9 @@ namespace Belderix.Inventory
 				this.GetComponent<Image>().color = Color.white;
 			}
 		}
-		public void SetPickDetail( Details parameter)
+		public void SetPickDetail( Details detail)
 		{
-			itemDetail.detail = parameter;
+			itemDetail.detail = detail;
 			itemDetail.SetPickUpDetail ();
 		}
 
@@ -138,8 +138,7 @@ namespace Belderix.Inventory
 		}
 
 		private float getTotalAmount(){
-			float amount = itemDetail.detail.amount;
-			return amount;
+			return itemDetail.detail.amount;
 		}
 		private string getSKU()
 		{

@@ -73,9 +73,9 @@ namespace Belderix.Inventory
 
 		}
 
-		public void Select( Details tempDetail)
+		public void Select( Details detail)
 		{
-			itemDetail = tempDetail;
+			itemDetail = detail;
 			SetDetail ();
 		}
 

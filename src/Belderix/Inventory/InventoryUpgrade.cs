@@ -55,10 +55,10 @@ namespace Belderix.Inventory
         /// Keeps the inventory type, which GameBox_PositiveClick passes to Next; the one-argument
         /// overload leaves ivType at its default.
         /// </summary>
-        public void SetItem(Details.Upgrade _item, InventoryType type, Store.StoreItem p_Item)
+        public void SetItem(Details.Upgrade _item, InventoryType type, Store.StoreItem _storeItem)
         {
             upgradeItem = _item;
-            storeItem = p_Item;
+            storeItem = _storeItem;
             ivType = type;
             SetDetail();
         }

@@ -58,32 +58,32 @@ namespace Belderix.Inventory
             /// </summary>
             public void ShowMainItem()
             {
-                LootsItem temp = null;
+                LootsItem card = null;
                 mainItemsList = new List<LootsItem>();
 
                 foreach (var item in days)
                 {
-                    temp = Instantiate(mainItemPrefab, mainGroup.transform);
-                    temp.name = item.Name;
-                    temp.transform.localScale = Vector3.one;
-                    temp.gameObject.SetActive(true);
-                    temp.ShowDetail(item.isCollected ? "Collected" : item.Name, "Day " + item.NO.ToString(), item.mainIcon);
-                    mainItemsList.Add(temp);
-                    item.mainItem = temp;
+                    card = Instantiate(mainItemPrefab, mainGroup.transform);
+                    card.name = item.Name;
+                    card.transform.localScale = Vector3.one;
+                    card.gameObject.SetActive(true);
+                    card.ShowDetail(item.isCollected ? "Collected" : item.Name, "Day " + item.NO.ToString(), item.mainIcon);
+                    mainItemsList.Add(card);
+                    item.mainItem = card;
 
-                    Button itemBTn = temp.GetComponent<Button>();
+                    Button itemButton = card.GetComponent<Button>();
                     if (!item.isCollected)
                     {
                         // Listeners are cleared before adding so a reused button never fires
                         // twice.
-                        itemBTn.onClick.RemoveAllListeners();
+                        itemButton.onClick.RemoveAllListeners();
                         // The lambda captures item, so each card reports its own day number.
-                        itemBTn.onClick.AddListener(() => { OnMainItemClick(item.NO); });
+                        itemButton.onClick.AddListener(() => { OnMainItemClick(item.NO); });
                     }
                     else
                     {
-                        temp.Collected();
-                        itemBTn.interactable = false;
+                        card.Collected();
+                        itemButton.interactable = false;
                     }
                 }
             }
@@ -95,15 +95,15 @@ namespace Belderix.Inventory
             public void ShowHintsItem()
             {
                 hintItemsList = new List<LootsItem>();
-                LootsItem temp = null;
+                LootsItem hint = null;
                 foreach (var item in Generic.Instance.ivDetail.ivList)
                 {
-                    temp = Instantiate(hintItem, hintGroup.transform);
-                    temp.name = item.name;
-                    temp.transform.localScale = Vector3.one;
-                    temp.gameObject.SetActive(false);
-                    temp.ShowDetail(item.name, item.amountTitle + " : " + item.pickAmount.ToString("00"), item.ivSprite);
-                    hintItemsList.Add(temp);
+                    hint = Instantiate(hintItem, hintGroup.transform);
+                    hint.name = item.name;
+                    hint.transform.localScale = Vector3.one;
+                    hint.gameObject.SetActive(false);
+                    hint.ShowDetail(item.name, item.amountTitle + " : " + item.pickAmount.ToString("00"), item.ivSprite);
+                    hintItemsList.Add(hint);
                 }
             }
 
@@ -359,25 +359,25 @@ namespace Belderix.Inventory
             itemsList = new List<LootsItem>();
             itemsList.Clear();
 
-            LootsItem temp;
+            LootsItem card;
             int index = 0;
 
             foreach (var item in currentDay.types)
             {
-                temp = Instantiate(itemPrefab, groupObject.transform.parent);
-                temp.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
-                temp.transform.position = startPoint.transform.position;
-                temp.gameObject.SetActive(true);
-                temp.name = item.ToString();
-                temp.ShowDetail(item);
-                LeanTween.move(temp.gameObject, endPoint[index].transform, 0.25f);
-                LeanTween.scale(temp.gameObject, Vector3.one, 0.25f);
+                card = Instantiate(itemPrefab, groupObject.transform.parent);
+                card.transform.localScale = new Vector3(0.5f, 0.5f, 0.5f);
+                card.transform.position = startPoint.transform.position;
+                card.gameObject.SetActive(true);
+                card.name = item.ToString();
+                card.ShowDetail(item);
+                LeanTween.move(card.gameObject, endPoint[index].transform, 0.25f);
+                LeanTween.scale(card.gameObject, Vector3.one, 0.25f);
                 yield return new WaitForSeconds(0.25f);
                 // Reparented into the layout group only after the 0.25 s tween ends, so the layout
                 // does not fight the motion.
-                temp.transform.SetParent(groupObject.transform);
-                temp.transform.localScale = Vector3.one;
-                itemsList.Add(temp);
+                card.transform.SetParent(groupObject.transform);
+                card.transform.localScale = Vector3.one;
+                itemsList.Add(card);
                 index++;
             }
 

@@ -113,7 +113,7 @@ namespace Belderix.Inventory
         {
             if (currentDetail.IsUpgrade)
             {
-                InventoryUpgrade tempUpgrade;
+                InventoryUpgrade upgradeRow;
                 // Rows from an earlier reward are removed, then one row is added per upgrade.
                 for (int i = 0; i < upgradeGroup.transform.childCount; i++)
                 {
@@ -121,12 +121,12 @@ namespace Belderix.Inventory
                 }
                 foreach (Details.Upgrade item in currentDetail.upgradeList)
                 {
-                    tempUpgrade = Instantiate(upgradePrefab, upgradeGroup.transform);
-                    if (tempUpgrade)
+                    upgradeRow = Instantiate(upgradePrefab, upgradeGroup.transform);
+                    if (upgradeRow)
                     {
-                        tempUpgrade.gameObject.SetActive(true);
-                        tempUpgrade.transform.localScale = Vector3.one;
-                        tempUpgrade.SetItem(item);
+                        upgradeRow.gameObject.SetActive(true);
+                        upgradeRow.transform.localScale = Vector3.one;
+                        upgradeRow.SetItem(item);
                     }
                 }
             }

@@ -94,11 +94,11 @@ namespace Belderix.Inventory
             {
                 if (vFollowTransform != null)
                 {
-                    float dis = Vector3.Distance(vCamera.transform.position, vFollowTransform.position);
+                    float distance = Vector3.Distance(vCamera.transform.position, vFollowTransform.position);
                     // Dividing by distance gives a constant speed of about vCameraSpeed units per
                     // second. A distance of 0 gives NaN.
-                    vCamera.transform.position = Vector3.Lerp(vCamera.transform.position, vFollowTransform.position, Time.deltaTime * vCameraSpeed / dis);
-                    vCamera.transform.rotation = Quaternion.Slerp(vCamera.transform.rotation, vFollowTransform.rotation, Time.deltaTime * vCameraSpeed / dis);
+                    vCamera.transform.position = Vector3.Lerp(vCamera.transform.position, vFollowTransform.position, Time.deltaTime * vCameraSpeed / distance);
+                    vCamera.transform.rotation = Quaternion.Slerp(vCamera.transform.rotation, vFollowTransform.rotation, Time.deltaTime * vCameraSpeed / distance);
                 }
             }
         }
@@ -110,13 +110,13 @@ namespace Belderix.Inventory
             // order, so any earlier entries are dropped.
             Generic.Instance.gameData.vehicleList.Clear();
 
-            vItem i;
+            vItem listItem;
             foreach (Vehicle item in vehicles)
             {
-                i = Instantiate(vItemPrefab, vItemsGroup.transform);
-                i.transform.localScale = Vector3.one;
-                i.SetVehicle(item);
-                vItemsList.Add(i);
+                listItem = Instantiate(vItemPrefab, vItemsGroup.transform);
+                listItem.transform.localScale = Vector3.one;
+                listItem.SetVehicle(item);
+                vItemsList.Add(listItem);
                 Generic.Instance.gameData.vehicleList.Add(item.vDetail);
             }
 

@@ -26,12 +26,12 @@ namespace Belderix.Statistics
             {
                 foreach (var item in gameData.gameStats)
                 {
-                    var obj = Instantiate(itemPrefab, uiGroup);
+                    var statsItem = Instantiate(itemPrefab, uiGroup);
                     // Refreshes each stat from PlayerPrefs before it is displayed.
                     item.SetValue();
-                    obj.SetData(item);
-                    obj.gameObject.transform.localScale = Vector3.one;
-                    obj.gameObject.SetActive(true);
+                    statsItem.SetData(item);
+                    statsItem.gameObject.transform.localScale = Vector3.one;
+                    statsItem.gameObject.SetActive(true);
                 }
             }
         }

@@ -79,27 +79,27 @@ namespace Belderix.Store
         }
         void ShowItems()
         {
-            foreach (Details _tempDetail in Generic.Instance.ivDetail.ivList)
+            foreach (Details detail in Generic.Instance.ivDetail.ivList)
             {
-                if (_tempDetail.uiGroup == ivGroup)
+                if (detail.uiGroup == ivGroup)
                 {
-                    StoreItem _tempItem = Instantiate(ItemPrefab, canvasGroup.transform);
-                    _tempItem.name = _tempDetail.name;
-                    _tempItem.SetData(this, _tempDetail);
-                    _tempItem.transform.localScale = Vector3.one;
-                    _tempItem.gameObject.SetActive(true);
-                    Items.Add(_tempItem);
+                    StoreItem item = Instantiate(ItemPrefab, canvasGroup.transform);
+                    item.name = detail.name;
+                    item.SetData(this, detail);
+                    item.transform.localScale = Vector3.one;
+                    item.gameObject.SetActive(true);
+                    Items.Add(item);
                 }
             }
             Items[itemIndex].OnItemClick();
         }
-        public void OnSelectItem(StoreItem tempItem)
+        public void OnSelectItem(StoreItem item)
         {
             if (currentItem != null)
             {
                 currentItem.Selected(false);
             }
-            currentItem = tempItem; 
+            currentItem = item; 
             ivStore.itemModels.currentModel = currentModel;
             currentModel = ivStore.itemModels.GetModel(ivGroup, currentItem.myDetail.type);
             if (currentModel)

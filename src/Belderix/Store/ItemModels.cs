@@ -30,15 +30,15 @@ namespace Belderix.Store
                 currentModel.SetActive(false);
             }
 
-            foreach (var itemgroups in groups)
+            foreach (var group in groups)
             {
-                if (itemgroups.groupType == groupType)
+                if (group.groupType == groupType)
                 {
-                    foreach (var items in itemgroups.models)
+                    foreach (var item in group.models)
                     {
-                        if (items.type == type)
+                        if (item.type == type)
                         {
-                            currentModel = items.model;
+                            currentModel = item.model;
                             return currentModel;
                         }
                     }

@@ -20,10 +20,10 @@ namespace Belderix.Store
         /// <summary>
         /// Stores the owning group and detail, then refreshes the tile at once.
         /// </summary>
-        public void SetData(ItemGroupHandler group, Details tempDetail)
+        public void SetData(ItemGroupHandler group, Details detail)
         {
             groupHandler = group;
-            myDetail = tempDetail;
+            myDetail = detail;
             UpdateDetail();
         }
 
