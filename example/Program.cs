@@ -14,8 +14,6 @@ static class Program
     static void Main()
     {
         SceneManager.sceneLoaded += (scene, mode) => Build(scene.name);
-        Host.Asset<GameData>();
-        Host.Asset<InventoryDetail>();
         Host.LoadScene("Loading");
         var loading = UnityEngine.Object.FindObjectOfType<Loading>();
         var percentage = loading.LoadingPercentage;
