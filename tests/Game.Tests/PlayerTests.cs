@@ -16,11 +16,13 @@ namespace Game.Tests
     /// the enemy AI (TDKAI_Brain).</summary>
     public class PlayerTests : GameTest, System.IDisposable
     {
-        /// <summary>No script may have thrown on the way (the engine only logs such exceptions).</summary>
+        /// <summary>No script may have thrown on the way (the engine only logs such exceptions).
+        /// The scene is then unloaded, as when the program ends, so its objects get OnDisable.</summary>
         public void Dispose()
         {
             var thrown = Host.Log.Where(l => l.StartsWith("Exception")).Select(l => string.Join(" ", l.Split('\n').Take(2)));
-            Assert.Empty(thrown);
+            try { Assert.Empty(thrown); }
+            finally { Host.LoadScene("Closed"); }
         }
 
         static GameObject Child(Transform parent, string name, Vector3 position, params System.Type[] types)
@@ -359,8 +361,6 @@ namespace Game.Tests
         [Fact]
         public void ItemsUsedInPlayReachThePlayer()
         {
-            // The use event outlives a test's world: earlier tests' players must not hear it.
-            typeof(InventorySystem).GetField("ItemUse", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
             var player = Player();
             Host.Build<InventorySystem>();
             Host.Frame();
