@@ -446,7 +446,6 @@ namespace Game.Tests
             body.TakeDamage(new Damage { value = 100, weapon = InventoryType.AWP });
             Assert.False(Shown(UI, "timerText"));
             Assert.Equal("01/01", Text(UI, "enemyKillText"));
-            Host.Raycasts = false;
         }
 
         [Fact]

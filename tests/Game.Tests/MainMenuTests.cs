@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Belderix;
 using Belderix.Enum;
 using Belderix.Inventory;
@@ -198,8 +197,8 @@ namespace Game.Tests
             var armor = new GameObject("armor");
             armor.SetActive(false);
             var prop = new CharacterProps.InventoryProps { type = InventoryType.Shield, similarType = InventoryType.Health };
-            typeof(CharacterProps.InventoryProps).GetField("enableObjects", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prop, new List<GameObject> { armor });
-            typeof(CharacterProps.InventoryProps).GetField("disableObjects", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(prop, new List<GameObject>());
+            Set(prop, "enableObjects", new List<GameObject> { armor });
+            Set(prop, "disableObjects", new List<GameObject>());
             props.list.Add(prop);
             F<List<Material>>(soldier, "materialList").AddRange(new[] { new Material { color = Color.red }, new Material { color = Color.blue } });
 
@@ -358,7 +357,7 @@ namespace Game.Tests
             F<List<MissionClaimInventory.ClaimInventory>>(claim, "claimInventories").Add(new MissionClaimInventory.ClaimInventory { type = InventoryType.M4, missionNo = 1 });
             var tutorial = Host.Prefab<WeaponPurchaseTutorial>();
             F<WeaponPurchaseTutorial.TutorialUI>(tutorial, "tutorialUI").type = InventoryType.Famas;
-            typeof(WeaponPurchaseTutorial).GetField("mission", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(tutorial, 1);
+            Set(tutorial, "mission", 1);
             Object.Instantiate(tutorial);
             Host.Frame();
             return claim;

@@ -36,7 +36,7 @@ namespace Game.Tests
         static Animator Anim(Component c) => c.GetComponent<Animator>();
         static Health Life(Component c) => c.GetComponent<Health>();
         static WeaponControl Weapons(Component c) => c.GetComponent<WeaponControl>();
-        static string Screen(Component c, string field) => F<Text>(c.GetComponent<UIControl>(), field).text;
+        static string Screen(Component c, string field) => Text(c.GetComponent<UIControl>(), field);
 
         /// <summary>The Gameplay scene's services and controller, then the player as the scene holds
         /// it: its scripts on one object, a knife (slot 0) and a pistol, the camera rig following it
@@ -188,7 +188,7 @@ namespace Game.Tests
             var bar = F<ProgressUI>(F<object>(player, "stamina"), "ui");
             CrossPlatformInputManager.SetAxis("Vertical", 1f);
             Host.Run(10f);
-            Assert.Equal("90", F<Text>(bar, "count").text);
+            Assert.Equal("90", Text(bar, "count"));
 
             var pack = F<Button>(player, "HealthPackButton");
             Assert.Equal("03", pack.GetComponentInChildren<Text>().text);
@@ -197,7 +197,7 @@ namespace Game.Tests
             Assert.Equal(950f, Life(player).health);
             Assert.Equal("02", pack.GetComponentInChildren<Text>().text);
             Assert.Contains("One Health Pack Add", Host.Screen());
-            Assert.Equal("95", F<Text>(F<ProgressUI>(player.GetComponent<UIControl>(), "healthUI"), "count").text);
+            Assert.Equal("95", Text(F<ProgressUI>(player.GetComponent<UIControl>(), "healthUI"), "count"));
         }
 
         [Fact]
@@ -615,7 +615,7 @@ namespace Game.Tests
             Generic.Instance.ivDetail.getCurrentDetail(InventoryType.Health).amount = 0;
             player.ShowHealthPack();
             pack.onClick.Invoke();
-            Assert.Equal("Health Pack", F<Text>(GameController.Instance.cPurchase, "Name").text);
+            Assert.Equal("Health Pack", Text(GameController.Instance.cPurchase, "Name"));
             Assert.Equal(0f, Time.timeScale);
             Assert.Equal(1000f, health.health);
         }

@@ -131,7 +131,7 @@ namespace Game.Tests
             return F<Transform>(ui, "uiGroup").GetComponentsInChildren<AchievementItem>();
         }
 
-        static AchievementItem Row(AchievementItem[] rows, string title) => rows.Single(r => F<Text>(r, "title").text == title);
+        static AchievementItem Row(AchievementItem[] rows, string title) => rows.Single(r => Text(r, "title") == title);
 
         // ---- jobs
 
@@ -150,7 +150,7 @@ namespace Game.Tests
 
             days[0].button.onClick.Invoke();
             Assert.Equal(100, Generic.Instance.Cash);
-            Assert.Equal("100", F<Text>(menu, "dollarsText").text);
+            Assert.Equal("100", Text(menu, "dollarsText"));
             Assert.True(days[0].unlocked.activeSelf);
             Assert.False(popup.activeSelf);
             Assert.Equal(1, PlayerPrefs.GetInt("CurrentGiftCollected"));
@@ -334,7 +334,7 @@ namespace Game.Tests
             Host.Frame();
             var rows = F<Transform>(stats, "uiGroup").GetComponentsInChildren<ItemStats>();
             Assert.Equal(5, rows.Length);
-            Assert.Equal(new[] { "05", "00", "00", "00", "01 : 02 : 05" }, rows.Select(r => F<Text>(r, "count").text));
+            Assert.Equal(new[] { "05", "00", "00", "00", "01 : 02 : 05" }, rows.Select(r => Text(r, "count")));
             Assert.Contains("title: Enemies Killed", Host.Screen());
             Assert.Contains("title: Play Time", Host.Screen());
         }
