@@ -59,10 +59,7 @@ namespace Belderix.Achievements
             AchievementsManager.Instance.CollectedCount++;
             ShowState();
 
-            if (MainMenuController.Instance)
-            {
-                MainMenuController.Instance.updateDollarsText();
-            }
+            MainMenuController.ShowCash();
         }
     }
 }

@@ -129,10 +129,7 @@ namespace Belderix.Inventory
         public void UpdateTotalCash()
         {
             totalCashText.text = Generic.Instance.Cash.ToString();
-            if (MainMenuController.Instance)
-            {
-                MainMenuController.Instance.updateDollarsText();
-            }
+            MainMenuController.ShowCash();
         }
     }
 }
