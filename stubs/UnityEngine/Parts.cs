@@ -103,7 +103,7 @@ namespace UnityEngine
         {
             get
             {
-                var all = Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().ToArray();
+                var all = Object.FindObjectsOfType<Camera>();
                 return all.FirstOrDefault(c => c.tag == "MainCamera") ?? all.FirstOrDefault();
             }
         }
@@ -238,9 +238,8 @@ namespace UnityEngine
             if (!castRays) return false;
             float best = maxDistance;
             float[] o = { ray.origin.x, ray.origin.y, ray.origin.z }, d = { ray.direction.x, ray.direction.y, ray.direction.z };
-            foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+            foreach (Collider c in Colliders(layerMask))
             {
-                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
                 Bounds b = c.bounds;
                 float[] lo = { b.center.x - b.extents.x, b.center.y - b.extents.y, b.center.z - b.extents.z };
                 float[] hi = { b.center.x + b.extents.x, b.center.y + b.extents.y, b.center.z + b.extents.z };
@@ -264,8 +263,10 @@ namespace UnityEngine
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, ~0);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) =>
-            Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>()
-                .Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(c.transform.position, position) <= radius)
-                .ToArray();
+            Colliders(layerMask).Where(c => Vector3.Distance(c.transform.position, position) <= radius).ToArray();
+
+        /// <summary>The enabled colliders on the mask's layers: what a cast or an overlap can reach.</summary>
+        static IEnumerable<Collider> Colliders(int layerMask) =>
+            Object.FindObjectsOfType<Collider>().Where(c => c.enabled && (layerMask & (1 << c.gameObject.layer)) != 0);
     }
 }
